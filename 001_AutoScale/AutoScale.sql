@@ -44,6 +44,109 @@ INSERT INTO LanguageText (LanguageCode, ControlName, ControlText) VALUES
     ('en-US', 'M025', 'Done'),
     ('en-US', 'W0172', 'Failed');
 
+-- ===== Production data shared by the dialogs, the menu forms and the station =====
+
+-- Materials and the buckets (channels) that hold them.
+DROP TABLE IF EXISTS Material;
+CREATE TABLE Material (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    MaterialNo VARCHAR(50) NOT NULL,
+    MaterialName VARCHAR(100) NOT NULL
+);
+INSERT INTO Material (MaterialNo, MaterialName) VALUES
+    ('MAT001', '白砂糖'),
+    ('MAT002', '食盐'),
+    ('MAT003', '淀粉');
+
+DROP TABLE IF EXISTS Bucket;
+CREATE TABLE Bucket (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    ChannelNo INT NOT NULL,
+    MaterialNo VARCHAR(50) NOT NULL,
+    Stock DECIMAL(12,3) NOT NULL DEFAULT 0
+);
+INSERT INTO Bucket (ChannelNo, MaterialNo, Stock) VALUES
+    (1, 'MAT001', 50.000),
+    (2, 'MAT002', 20.000),
+    (3, 'MAT003', 35.000);
+
+-- Formulas (GUID is the key the other tables use) and their lines, one per bucket.
+DROP TABLE IF EXISTS Formula;
+CREATE TABLE Formula (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    GUID VARCHAR(36) NOT NULL,
+    FormulaCode VARCHAR(50) NOT NULL,
+    FormulaName VARCHAR(100) NOT NULL,
+    MaterialTotalWeight DECIMAL(12,3) NOT NULL DEFAULT 0,
+    Tolerance DECIMAL(12,3) NOT NULL DEFAULT 0
+);
+INSERT INTO Formula (GUID, FormulaCode, FormulaName, MaterialTotalWeight, Tolerance) VALUES
+    ('6f1c2a10-0000-4000-8000-000000000001', 'F001', '甜味配方', 1.500, 0.010),
+    ('6f1c2a10-0000-4000-8000-000000000002', 'F002', '咸味配方', 2.000, 0.020),
+    ('6f1c2a10-0000-4000-8000-000000000003', 'F103', '混合配方', 3.250, 0.030);
+
+DROP TABLE IF EXISTS FormulaDetail;
+CREATE TABLE FormulaDetail (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    FormulaGuid VARCHAR(36) NOT NULL,
+    ChannelNo INT NOT NULL,
+    MaterialNo VARCHAR(50) NOT NULL,
+    MaterialWeight DECIMAL(12,4) NOT NULL DEFAULT 0,
+    Speed2 INT NOT NULL DEFAULT 0,
+    Speed3 INT NOT NULL DEFAULT 0,
+    Inching DECIMAL(6,1) NOT NULL DEFAULT 0,
+    DropDiff DECIMAL(12,3) NOT NULL DEFAULT 0,
+    Tolerance DECIMAL(12,3) NOT NULL DEFAULT 0
+);
+INSERT INTO FormulaDetail (FormulaGuid, ChannelNo, MaterialNo, MaterialWeight, Speed2, Speed3, Inching, DropDiff, Tolerance) VALUES
+    ('6f1c2a10-0000-4000-8000-000000000001', 1, 'MAT001', 1000.0000, 60, 30, 0.5, 2.000, 5.000),
+    ('6f1c2a10-0000-4000-8000-000000000001', 3, 'MAT003', 500.0000, 50, 25, 0.5, 1.000, 5.000),
+    ('6f1c2a10-0000-4000-8000-000000000002', 2, 'MAT002', 2000.0000, 60, 30, 1.0, 2.000, 10.000),
+    ('6f1c2a10-0000-4000-8000-000000000003', 1, 'MAT001', 1250.0000, 60, 30, 0.5, 2.000, 10.000),
+    ('6f1c2a10-0000-4000-8000-000000000003', 2, 'MAT002', 1000.0000, 60, 30, 0.5, 2.000, 10.000),
+    ('6f1c2a10-0000-4000-8000-000000000003', 3, 'MAT003', 1000.0000, 50, 25, 0.5, 1.000, 10.000);
+
+-- Work orders. OrderState: 0 waiting, 1 in production, 2 finished. SortID is the queue order;
+-- BucketNo is the bucket (station) the order runs on.
+DROP TABLE IF EXISTS WorkOrder;
+CREATE TABLE WorkOrder (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderNo VARCHAR(50) NOT NULL,
+    FormulaGuid VARCHAR(36) NOT NULL,
+    Batch INT NOT NULL DEFAULT 1,
+    FinishBatch INT NOT NULL DEFAULT 0,
+    OrderState INT NOT NULL DEFAULT 0,
+    SortID INT NOT NULL DEFAULT 0,
+    BucketNo INT NOT NULL DEFAULT 0,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    FinishTime DATETIME NULL
+);
+INSERT INTO WorkOrder (WorkOrderNo, FormulaGuid, Batch, FinishBatch, OrderState, SortID, BucketNo) VALUES
+    ('WO20261201', '6f1c2a10-0000-4000-8000-000000000001', 5, 2, 1, 1, 0),
+    ('WO20261202', '6f1c2a10-0000-4000-8000-000000000002', 3, 0, 0, 2, 0),
+    ('WO20261203', '6f1c2a10-0000-4000-8000-000000000003', 2, 0, 0, 3, 0),
+    ('WO20261130', '6f1c2a10-0000-4000-8000-000000000001', 4, 4, 2, 0, 0);
+
+-- Weighings: one row per weighed material of a batch.
+DROP TABLE IF EXISTS WeighingRecord;
+CREATE TABLE WeighingRecord (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    WorkOrderNo VARCHAR(50) NOT NULL,
+    Batch INT NOT NULL,
+    ChannelNo INT NOT NULL,
+    MaterialNo VARCHAR(50) NOT NULL,
+    SetWeight DECIMAL(12,4) NOT NULL DEFAULT 0,
+    WeighingValue DECIMAL(12,4) NOT NULL DEFAULT 0,
+    IsError INT NOT NULL DEFAULT 0,
+    PrintError INT NOT NULL DEFAULT 0,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight, WeighingValue, IsError, PrintError) VALUES
+    ('WO20261201', 1, 1, 'MAT001', 1000.0000, 1001.2000, 0, 0),
+    ('WO20261201', 1, 3, 'MAT003', 500.0000, 499.5000, 0, 0),
+    ('WO20261201', 2, 1, 'MAT001', 1000.0000, 1007.0000, 1, 1),
+    ('WO20261201', 2, 3, 'MAT003', 500.0000, 500.4000, 0, 0);
+
 -- ===== Issue 3: formulas, recheck parameters and records =====
 
 -- ===== Issue 4: MES upload queue, work orders and their formula lines =====
