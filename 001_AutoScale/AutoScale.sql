@@ -149,6 +149,35 @@ INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight
 
 -- ===== Issue 3: formulas, recheck parameters and records =====
 
+-- Recheck parameters: at most one per formula; IsRecheck marks the formulas being rechecked.
+DROP TABLE IF EXISTS FormulaRecheckParam;
+CREATE TABLE FormulaRecheckParam (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    FormulaGuid VARCHAR(36) NOT NULL,
+    Tolerance DECIMAL(12,3) NOT NULL DEFAULT 0,
+    IsRecheck TINYINT(1) NOT NULL DEFAULT 0,
+    UNIQUE KEY UQ_FormulaRecheckParam_FormulaGuid (FormulaGuid)
+);
+INSERT INTO FormulaRecheckParam (FormulaGuid, Tolerance, IsRecheck) VALUES
+    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 1);
+
+-- Recheck records: a completed batch weighed again, with the tolerance in force at that time.
+DROP TABLE IF EXISTS FormulaRecheckRecord;
+CREATE TABLE FormulaRecheckRecord (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    FormulaGuid VARCHAR(36) NOT NULL,
+    Tolerance DECIMAL(12,3) NOT NULL DEFAULT 0,
+    BatchBarcode VARCHAR(50) NOT NULL,
+    CompleteBatch INT NOT NULL DEFAULT 0,
+    BatchWeight DECIMAL(12,3) NOT NULL DEFAULT 0,
+    WeighingValue DECIMAL(12,3) NOT NULL DEFAULT 0,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO FormulaRecheckRecord (FormulaGuid, Tolerance, BatchBarcode, CompleteBatch, BatchWeight, WeighingValue, CreateTime) VALUES
+    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-001', 1, 1.501, 1.498, NOW() - INTERVAL 1 HOUR),
+    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-002', 2, 1.507, 1.509, NOW() - INTERVAL 30 MINUTE),
+    ('6f1c2a10-0000-4000-8000-000000000002', 0.020, 'WO20261125-001', 1, 2.003, 2.001, NOW() - INTERVAL 10 DAY);
+
 -- ===== Issue 4: MES upload queue, work orders and their formula lines =====
 
 -- ===== Issue 6: the tables of the menu forms =====
