@@ -153,6 +153,82 @@ INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight
 
 -- ===== Issue 6: the tables of the menu forms =====
 
+-- Bucket stock adjustments (frm_BucketStockAdjust writes, frm_Rpt_BucketStockAdjust shows).
+DROP TABLE IF EXISTS BucketStockAdjust;
+CREATE TABLE BucketStockAdjust (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    ChannelNo INT NOT NULL,
+    MaterialNo VARCHAR(50) NOT NULL,
+    OldStock DECIMAL(12,3) NOT NULL DEFAULT 0,
+    NewStock DECIMAL(12,3) NOT NULL DEFAULT 0,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO BucketStockAdjust (ChannelNo, MaterialNo, OldStock, NewStock) VALUES
+    (1, 'MAT001', 48.500, 50.000),
+    (2, 'MAT002', 21.000, 20.000);
+
+-- Stock added to the buckets (frm_TankStorageAdd writes, frm_Rpt_BucketStockInRecord shows).
+DROP TABLE IF EXISTS BucketStockInRecord;
+CREATE TABLE BucketStockInRecord (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    ChannelNo INT NOT NULL,
+    MaterialNo VARCHAR(50) NOT NULL,
+    AddWeight DECIMAL(12,3) NOT NULL DEFAULT 0,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO BucketStockInRecord (ChannelNo, MaterialNo, AddWeight) VALUES
+    (1, 'MAT001', 25.000),
+    (3, 'MAT003', 10.000);
+
+-- Formula groups: one row per formula in a group.
+DROP TABLE IF EXISTS FormulaGroup;
+CREATE TABLE FormulaGroup (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    GroupCode VARCHAR(50) NOT NULL,
+    GroupName VARCHAR(100) NOT NULL,
+    FormulaGuid VARCHAR(36) NOT NULL
+);
+INSERT INTO FormulaGroup (GroupCode, GroupName, FormulaGuid) VALUES
+    ('G01', '调味组', '6f1c2a10-0000-4000-8000-000000000001'),
+    ('G01', '调味组', '6f1c2a10-0000-4000-8000-000000000002'),
+    ('G02', '混合组', '6f1c2a10-0000-4000-8000-000000000003');
+
+-- Calls to the MES interface (TaskCode and Parameter1 as in the upload queue; Notes '' or 'Fail').
+DROP TABLE IF EXISTS MFG_InterfaceLog;
+CREATE TABLE MFG_InterfaceLog (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    TaskCode VARCHAR(20) NOT NULL,
+    Parameter1 TEXT NOT NULL,
+    Notes VARCHAR(100) NOT NULL DEFAULT '',
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO MFG_InterfaceLog (TaskCode, Parameter1, Notes) VALUES
+    ('WorkOrderAdd', 'WO20261201', ''),
+    ('WeighingRecordAdd', 'WO20261201', 'Fail');
+
+-- System and factory parameters, one row per parameter.
+DROP TABLE IF EXISTS SystemConfig;
+CREATE TABLE SystemConfig (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    ConfigName VARCHAR(50) NOT NULL,
+    ConfigValue VARCHAR(200) NOT NULL
+);
+INSERT INTO SystemConfig (ConfigName, ConfigValue) VALUES
+    ('SmartMode', '0'),
+    ('Drop', '1');
+
+DROP TABLE IF EXISTS FactoryConfig;
+CREATE TABLE FactoryConfig (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    ConfigName VARCHAR(50) NOT NULL,
+    ConfigValue VARCHAR(200) NOT NULL
+);
+INSERT INTO FactoryConfig (ConfigName, ConfigValue) VALUES
+    ('ZeroUpperlimit', '0.05'),
+    ('ZeroLowerlimit', '-0.05'),
+    ('ZeroStableTimes', '3'),
+    ('WeightStableTimes', '5');
+
 -- ===== Issue 8: schedule and station =====
 
 -- ===== Issue 9: device word codes =====
