@@ -15,6 +15,9 @@ namespace DataBackupRestore
 
         public static CultureInfo cultureInfo;
 
+        // The language the captions are shown in; a derived form sets it from its caller.
+        protected string language = "zh-CN";
+
         public BaseForm()
         {
             InitializeComponent();
@@ -46,9 +49,6 @@ namespace DataBackupRestore
             this.AutoSize = false;
             this.AutoScroll = false;
             this.MaximizeBox = false;
-            // This value reaches InitResourcePath, which ignores it and uses the thread's current
-            // culture instead.
-            string language = "zh-CN";
        
             ResourceHelper.InitResourcePath(language, ProductName, Assembly.GetExecutingAssembly());
             // Registers a resource manager under this form's Name; an empty Name is skipped by

@@ -16,9 +16,9 @@ namespace DataBackupRestore
         public static Assembly assembly;
         public static void InitResourcePath(string language, string proName, Assembly ass)
         {
-            // Rebuilds the culture from the thread's own culture name and pins both CurrentCulture
-            // and CurrentUICulture to it, so lookups use one culture.
-            cultureInfo = new CultureInfo(Thread.CurrentThread.CurrentCulture.Name);
+            // Builds the culture from the language given and pins both CurrentCulture and
+            // CurrentUICulture to it, so lookups use one culture.
+            cultureInfo = new CultureInfo(language);
             Thread.CurrentThread.CurrentCulture = cultureInfo;
             Thread.CurrentThread.CurrentUICulture = cultureInfo;
 
