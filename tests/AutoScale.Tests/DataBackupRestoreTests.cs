@@ -1,0 +1,108 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using AutoScale.BLL.DAL;
+using DataBackupRestore;
+using Xunit;
+
+namespace AutoScale.Tests
+{
+    [Collection("Database")]
+    public class DataBackupRestoreTests : IDisposable
+    {
+        // The form pins the thread culture to its language; put it back for the other tests.
+        private readonly CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        private readonly CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
+        private readonly string file = Path.Combine(Path.GetTempPath(), "AutoScaleBackupTest.xml");
+
+        public DataBackupRestoreTests()
+        {
+            TestDatabase.Reset();
+        }
+
+        public void Dispose()
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentUICulture = uiCulture;
+            File.Delete(file);
+        }
+
+        // Every row of every table, as text (the same in any culture).
+        private static string Dump()
+        {
+            return string.Join("\n", DbHelper.GetTable("SHOW FULL TABLES WHERE Table_type = 'BASE TABLE'").Rows.Cast<DataRow>()
+                .Select(t => t[0] + ":" + string.Join(";", DbHelper.GetTable("SELECT * FROM `" + t[0] + "`").Rows.Cast<DataRow>()
+                    .Select(r => string.Join("|", r.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))).OrderBy(s => s))));
+        }
+
+        private static PCDataBackRestore Open(string language)
+        {
+            var form = new PCDataBackRestore(language);
+            form.Show();
+            return form;
+        }
+
+        [Fact]
+        public void BackupThenRestoreBringsTheOldRowsBack()
+        {
+            string before = Dump();
+            using (var boxes = new MessageBoxWatcher())
+            using (var form = Open("en-US"))
+            {
+                form.Backup(file);
+                DbHelper.Execute("UPDATE Material SET MaterialName = 'changed' WHERE MaterialNo = 'MAT001'");
+                DbHelper.Execute("DELETE FROM WeighingRecord WHERE Batch = 2");
+                Assert.NotEqual(before, Dump());
+
+                form.Restore(file);
+
+                Assert.Equal(new[] { "Back Up: Succeeded", "Restore: Succeeded" }, boxes.Texts);
+            }
+            Assert.Equal(before, Dump());
+        }
+
+        [Fact]
+        public void RestoreFromAMissingUnreadableOrUnfittingFileFailsAndChangesNothing()
+        {
+            string before = Dump();
+            // Unfitting: Material reads well, but the next table is not in the database, so the
+            // deletion of Material is rolled back.
+            var ds = new DataSet("AutoScale");
+            ds.Tables.Add("Material").Columns.Add("MaterialNo");
+            ds.Tables.Add("NoSuchTable").Columns.Add("x");
+            ds.WriteXml(file, XmlWriteMode.WriteSchema);
+            string unreadable = file + ".bad";
+            File.WriteAllText(unreadable, "not a backup");
+            using (var boxes = new MessageBoxWatcher())
+            using (var form = Open("en-US"))
+            {
+                form.Restore(file + ".missing");
+                form.Restore(unreadable);
+                form.Restore(file);
+
+                Assert.Equal(3, boxes.Texts.Count);
+                Assert.All(boxes.Texts, t => Assert.StartsWith("Restore: Failed\r\n", t));
+            }
+            File.Delete(unreadable);
+            Assert.Equal(before, Dump());
+        }
+
+        [Fact]
+        public void CaptionsFollowTheLanguageGiven()
+        {
+            foreach (var c in new[] { new[] { "zh-CN", "数据备份与还原", "数据备份" }, new[] { "en-US", "Data Backup and Restore", "Back Up" },
+                new[] { "th-TH", "สำรองและกู้คืนข้อมูล", "สำรองข้อมูล" }, new[] { "zh-TW", "資料備份與還原", "資料備份" } })
+            {
+                using (var form = Open(c[0]))
+                {
+                    Assert.Equal(c[1], form.Text);
+                    Assert.Equal(c[2], form.Controls["btnBackup"].Text);
+                }
+            }
+        }
+    }
+}
