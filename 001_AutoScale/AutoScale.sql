@@ -151,6 +151,35 @@ INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight
 
 -- ===== Issue 4: MES upload queue, work orders and their formula lines =====
 
+-- MES upload queue: one row per upload. TaskCode is the kind (WorkOrderAdd, WorkOrderUpt,
+-- WeighingRecordAdd), Parameter1 the data sent to the MES as stored. A task the MES has taken is
+-- IsFinished with its FinishTime; a failed try leaves Notes = 'Fail'.
+-- Seed: one finished task, unfinished ones of each kind, one the MES cannot read (broken JSON)
+-- and one of a kind the program does not know.
+DROP TABLE IF EXISTS UploadTasks;
+CREATE TABLE UploadTasks (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    TaskType VARCHAR(20) NOT NULL DEFAULT 'MES',
+    TaskCode VARCHAR(20) NOT NULL,
+    Parameter1 TEXT NOT NULL,
+    Parameter2 VARCHAR(200) NOT NULL DEFAULT '',
+    Parameter3 VARCHAR(200) NOT NULL DEFAULT '',
+    Parameter4 VARCHAR(200) NOT NULL DEFAULT '',
+    Parameter5 VARCHAR(200) NOT NULL DEFAULT '',
+    Notes VARCHAR(200) NOT NULL DEFAULT '',
+    IsFinished TINYINT(1) NOT NULL DEFAULT 0,
+    FinishTime DATETIME NULL,
+    CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+INSERT INTO UploadTasks (TaskCode, Parameter1, Notes, IsFinished, FinishTime) VALUES
+    ('WorkOrderAdd', '{"WorkOrderNo":"WO20261130","FormulaCode":"F001","Batch":4}', '', 1, NOW()),
+    ('WorkOrderAdd', '{"WorkOrderNo":"WO20261202","FormulaCode":"F002","Batch":3}', '', 0, NULL),
+    ('WorkOrderAdd', '{"WorkOrderNo":"WO20261203","FormulaCode":"F103","Batch":2}', '', 0, NULL),
+    ('WorkOrderUpt', '{"WorkOrderNo":"WO20261201","OrderState":1,"FinishBatch":2}', '', 0, NULL),
+    ('WeighingRecordAdd', '{"WorkOrderNo":"WO20261201","Batch":2,"ChannelNo":1,"MaterialNo":"MAT001","SetWeight":1000.0,"WeighingValue":1007.0}', '', 0, NULL),
+    ('WorkOrderUpt', '{"WorkOrderNo":"WO20261202","OrderState":', '', 0, NULL),
+    ('PrintLabel', '{"Barcode":"WO20261201-02"}', '', 0, NULL);
+
 -- ===== Issue 6: the tables of the menu forms =====
 
 -- ===== Issue 8: schedule and station =====

@@ -205,6 +205,9 @@ namespace AutoScale.Forms
             this.dgvTransferData.ReadOnly = true;
             this.dgvTransferData.RowHeadersWidth = 65;
             this.dgvTransferData.RowTemplate.Height = 23;
+            // Whole rows: under Mono a right-click selects the clicked cell after CellMouseDown,
+            // which would drop the row selection tsmiTransfer_Click reads.
+            this.dgvTransferData.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgvTransferData.Size = new System.Drawing.Size(1188, 604);
             this.dgvTransferData.TabIndex = 3;
             this.dgvTransferData.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvTransferData_CellMouseDown);
