@@ -156,3 +156,29 @@ INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight
 -- ===== Issue 8: schedule and station =====
 
 -- ===== Issue 9: device word codes =====
+
+-- Device word codes: the text of each code in each language (devices in DeviceSettingsTest.xml name
+-- their code in LanguageCode), and the groups of controls that show them (LoadDeviceXml).
+DROP TABLE IF EXISTS WordCode;
+CREATE TABLE WordCode (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    Code VARCHAR(50) NOT NULL,
+    LanguageCode VARCHAR(10) NOT NULL,
+    LanguageText VARCHAR(200) NOT NULL
+);
+INSERT INTO WordCode (Code, LanguageCode, LanguageText) VALUES
+    ('D001', 'zh-CN', '1号秤重量'),
+    ('D001', 'en-US', 'Scale 1 weight'),
+    ('D002', 'zh-CN', '通讯状态'),
+    ('D002', 'en-US', 'Communication');
+
+DROP TABLE IF EXISTS WordCodeGroup;
+CREATE TABLE WordCodeGroup (
+    id INT AUTO_INCREMENT PRIMARY KEY,
+    GroupName VARCHAR(50) NOT NULL,
+    Code VARCHAR(50) NOT NULL,
+    ControlName VARCHAR(50) NOT NULL
+);
+INSERT INTO WordCodeGroup (GroupName, Code, ControlName) VALUES
+    ('ScaleRealValue', 'D001', 'lblScale1'),
+    ('PLCState', 'D002', 'lblCommunication');

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using CustomScale.Business.Common.SystemManage.SystemEnum;
 
 namespace CustomScale.Business.CustomModel
@@ -342,6 +343,16 @@ namespace CustomScale.Business.CustomModel
         {
             get { return alarmType; }
             set { alarmType = value; }
+        }
+
+        /// <summary>
+        /// 各料仓用料（按料仓下标，不用的料仓为 null）
+        /// </summary>
+        private List<IngredientModel> ingredientList;
+        public List<IngredientModel> IngredientList
+        {
+            get { return ingredientList; }
+            set { ingredientList = value; }
         }
         #endregion 属性
 

@@ -12,8 +12,6 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using OPCDeviceService.Handshake;
 using CustomScale.Business.CustomModel;
-using CustomScale.Business.CustomNet.Model;
-using CustomScale.Business.CustomUtil;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -38,24 +36,38 @@ namespace CustomScale.Business.CustomScale
         private bool isManualMeasuringSignal = true;
         private bool isBarcodeCodeScanning = true;
 
-        public delegate void ManualMeasuringSignalWriteCompleteEventArgs();
+        /// <summary>
+        /// PLC配方区的桶位数：配方写入时每个桶位都写（多出的写空桶），由调用方设置
+        /// </summary>
+        public int MaxWeighingBatch { get; set; }
+
+        /// <summary>
+        /// 手动称量模式（否则为全自动），由调用方设置
+        /// </summary>
+        public bool IsManual { get; set; }
+
+        /// <summary>
+        /// 料仓设置：每个料仓一行（物料、料仓号、标志），与配方的 IngredientList 按下标对应，由调用方设置
+        /// </summary>
+        public List<OPCDeviceService.Model.BatchMaterialSet> listFormulas { get; set; }
+
+        /// <summary>
+        /// 配方写入时当前的料仓行
+        /// </summary>
+        private OPCDeviceService.Model.BatchMaterialSet BatchMaterialSet;
+
         public event ManualMeasuringSignalWriteCompleteEventArgs ManualMeasuringSignalWriteComplete;
 
-        public delegate void SaveParameterActionEventArgs(string name);
         public event SaveParameterActionEventArgs SaveParameterComplete;
 
-        public delegate void GetDoubleValueEventArgs(string name, string value);
         public event GetDoubleValueEventArgs GetDoubleParameterComplete;
 
-        public delegate void GetBoolenValueEventArgs(string name, bool value);
         public event GetBoolenValueEventArgs GetBoolenParameterComplete;
 
-        public delegate void DeviceActionEventArgs(object ActionEventArgs);
         public event DeviceActionEventArgs ScanWriteComplete;
         public event DeviceActionEventArgs ScanResetBucketNoComplete;
         public event DeviceActionEventArgs ScanResetFlagComplete;
 
-        public delegate void ConnectionEventArgs(string ChannelName, bool IsConnect);
         public event ConnectionEventArgs ConnectionComplete;
 
         public event DeviceActionEventArgs SystemResetInitLoadComplete;
@@ -64,7 +76,7 @@ namespace CustomScale.Business.CustomScale
 
         #region 构造函数
 
-        public OPCScale(Server OPCServer, Channel DeviceServiceChannel)
+        public OPCScale(OPCDeviceService.Server OPCServer, Channel DeviceServiceChannel)
         {
             try
             {
@@ -229,12 +241,12 @@ namespace CustomScale.Business.CustomScale
                                                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.LineNo);
 
                                                 // Only a successful TRUE write raises
-                                                // SaveParameterComplete("FormulaDown"). A failed
+                                                // SaveParameterComplete(FormulaDown). A failed
                                                 // write here is only logged and is not retried,
                                                 // unlike the async callback.
                                                 if (SaveParameterComplete != null)
                                                 {
-                                                    SaveParameterComplete("FormulaDown");
+                                                    SaveParameterComplete(Common.SystemManage.SystemEnum.SystemSettingTypeEnum.FormulaDown);
                                                 }
                                             }
                                             else
@@ -322,9 +334,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("PC 配方下载信号开始写入 True 成功");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.LineNo);
 
-                            if (FormulaPCHandShakeONComplete != null)
+                            if (FormulaReceiveONComplete != null)
                             {
-                                FormulaPCHandShakeONComplete.Invoke();
+                                FormulaReceiveONComplete.Invoke();
                             }
                         }
                         else
@@ -333,9 +345,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("PC 配方下载信号开始写入 False 成功");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.LineNo);
 
-                            if (FormulaPCHandShakeOFFComplete != null)
+                            if (FormulaReceiveOFFComplete != null)
                             {
-                                FormulaPCHandShakeOFFComplete.Invoke();
+                                FormulaReceiveOFFComplete.Invoke();
                             }
                         }
                     }
@@ -404,11 +416,11 @@ namespace CustomScale.Business.CustomScale
                 arrLog.Add("获取PLC 配方下载 Requst OFF Complete,开始写入PC 配方交握OFF");
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.LineNo);
 
-                if (this.FormulaRequestOFFComplete != null)
+                if (this.FormulaRequestComplete != null)
                 {
                     // Hands off to the subscriber, which is expected to write the PC handshake
                     // OFF. This class does not do that write itself.
-                    this.FormulaRequestOFFComplete.Invoke();
+                    this.FormulaRequestComplete.Invoke();
                 }
             }
             catch (Exception error)
@@ -602,7 +614,7 @@ namespace CustomScale.Business.CustomScale
                                 {
                                     // Fully automatic mode. Only the first filler pass, where i
                                     // equals the bucket count, announces
-                                    // FormulaPCHandShakeONComplete and ends the task. With no
+                                    // FormulaReceiveONComplete and ends the task. With no
                                     // subscriber the loop keeps going and writes the remaining
                                     // filler buckets. If the list already fills every slot up to
                                     // MaxWeighingBatch, this branch is never reached.
@@ -610,9 +622,9 @@ namespace CustomScale.Business.CustomScale
                                     {
                                         this.isFormulaWrite = true;
 
-                                        if (FormulaPCHandShakeONComplete != null)
+                                        if (FormulaReceiveONComplete != null)
                                         {
-                                            FormulaPCHandShakeONComplete.Invoke();
+                                            FormulaReceiveONComplete.Invoke();
 
                                             return;
                                         }
@@ -622,12 +634,12 @@ namespace CustomScale.Business.CustomScale
                                     #region 手动称量
                                 else
                                 {
-                                    // Manual mode raises ManualFormulaWriteComplete after every
+                                    // Manual mode raises FormulaManualWriteComplete after every
                                     // successful bucket, filler buckets included, not once per
                                     // formula.
-                                    if (ManualFormulaWriteComplete != null)
+                                    if (FormulaManualWriteComplete != null)
                                     {
-                                        ManualFormulaWriteComplete.Invoke();
+                                        FormulaManualWriteComplete.Invoke();
                                     }
                                 }
                                 #endregion
@@ -703,9 +715,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("手动配方写入成功");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
 
-                            if (ManualFormulaWriteComplete != null)
+                            if (FormulaManualWriteComplete != null)
                             {
-                                ManualFormulaWriteComplete.Invoke();
+                                FormulaManualWriteComplete.Invoke();
                             }
                         }
                         else
@@ -714,9 +726,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("配方写入成功,开始获取配方下载 PLC Request OFF");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
 
-                            if (this.FormulaWriteComplete != null)
+                            if (this.FormulaAutoWriteComplete != null)
                             {
-                                this.FormulaWriteComplete.Invoke();
+                                this.FormulaAutoWriteComplete.Invoke();
                             }
                         }
                     }
@@ -871,9 +883,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("PC 数据上传信号开始写入 True 成功");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
 
-                            if (DataUploadPCHandShakeONComplete != null)
+                            if (DataUpLoadReceiveONComplete != null)
                             {
-                                DataUploadPCHandShakeONComplete.Invoke();
+                                DataUpLoadReceiveONComplete.Invoke();
                             }
                         }
                         else
@@ -882,9 +894,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("PC 数据上传信号开始写入 False 成功");
                             Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
 
-                            if (DataUploadPCHandShakeOFFComplete != null)
+                            if (DataUpLoadReceiveOFFComplete != null)
                             {
-                                DataUploadPCHandShakeOFFComplete.Invoke();
+                                DataUpLoadReceiveOFFComplete.Invoke();
                             }
                         }
                     }
@@ -986,10 +998,10 @@ namespace CustomScale.Business.CustomScale
                 arrLog.Add("获取PLC 数据上传 Requst OFF Complete,开始写入PC 配方交握OFF");
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
 
-                if (this.DataUploadRequestOFFComplete != null)
+                if (this.DataUpLoadRequestComplete != null)
                 {
                     // The subscriber is expected to write the PC upload handshake OFF.
-                    this.DataUploadRequestOFFComplete.Invoke();
+                    this.DataUpLoadRequestComplete.Invoke();
                 }
             }
             catch (Exception error)

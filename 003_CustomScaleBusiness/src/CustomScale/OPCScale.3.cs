@@ -10,6 +10,8 @@ using OPCDeviceService.Handshake;
 
 namespace CustomScale.Business.CustomScale
 {
+    using Common = global::Common;
+
     public partial class OPCScale
     {
         #region #region 桶号计量
@@ -199,14 +201,17 @@ namespace CustomScale.Business.CustomScale
         /// <param name="dItemValues"></param>
         private void OPCGroupBucketWeighingComplete(Dictionary<int, double> dItemValues)
         {
-            // The worker's handlers are empty, so the values passed in are not used here.
+            // The bucket weights go to DataUpLoadBucketComplete on a worker thread.
             try
             {
                 using (BackgroundWorker worker = new BackgroundWorker())
                 {
                     worker.DoWork += (object send, DoWorkEventArgs args) =>
                     {
-
+                        if (DataUpLoadBucketComplete != null)
+                        {
+                            DataUpLoadBucketComplete(dItemValues);
+                        }
                     };
 
                     worker.RunWorkerCompleted += (object send, RunWorkerCompletedEventArgs args) =>
@@ -332,11 +337,11 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
                         
-                        // The result is handed on only if zv is set; otherwise the parsed values
+                        // The result is handed on only if DataUpLoadMeasureBucketComplete is set; otherwise the parsed values
                         // are dropped.
-                        if (zv != null)
+                        if (DataUpLoadMeasureBucketComplete != null)
                         {
-                            zv(dItemValues);
+                            DataUpLoadMeasureBucketComplete(dItemValues);
                         }
                     }
                     else
@@ -433,10 +438,10 @@ namespace CustomScale.Business.CustomScale
                 arrLog.Add("PC 启动设备 Complete");
                 Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.LandaLiaScale, DeviceServiceChannel.Name);
 
-                // zw is invoked, if set, after the device acknowledges the start request.
-                if (zw != null)
+                // SystemRunComplete is invoked, if set, after the device acknowledges the start request.
+                if (SystemRunComplete != null)
                 {
-                    zw();
+                    SystemRunComplete();
                 }
             }
             catch (Exception ex)
@@ -472,11 +477,11 @@ namespace CustomScale.Business.CustomScale
                             //注册PC请求,设备答复完成事件
                             PCRequestHandshakeSystemReset.DeviceActionComplete += PCRequestHandshakeSystemReset_DeviceActionComplete;
 
-                            // aal runs on the worker thread once both reset groups have been
+                            // SystemResetInitLoadComplete runs on the worker thread once both reset groups have been
                             // loaded, and only if neither lookup nor construction threw.
-                            if (aal != null)
+                            if (SystemResetInitLoadComplete != null)
                             {
-                                aal();
+                                SystemResetInitLoadComplete();
                             }
                         }
                         catch (Exception ex)
@@ -588,10 +593,10 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("PC复归初始化所有点位 成功");
                         Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.LandaLiaScale, DeviceServiceChannel.Name);
                        
-                        // zy is invoked only after a fully successful reset write.
-                        if (zy != null)
+                        // SystemResetComplete is invoked only after a fully successful reset write.
+                        if (SystemResetComplete != null)
                         {
-                            zy();
+                            SystemResetComplete();
                         }
                     }
                     else
@@ -657,10 +662,10 @@ namespace CustomScale.Business.CustomScale
                 arrLog.Add("PC 复归完成 Complete");
                 Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.LandaLiaScale, DeviceServiceChannel.Name);
 
-                // zx is invoked, if set, once the device acknowledges the reset handshake.
-                if (zx != null)
+                // SystemRestartComplete is invoked, if set, once the device acknowledges the reset handshake.
+                if (SystemRestartComplete != null)
                 {
-                    zx();
+                    SystemRestartComplete();
                 }
             }
             catch (Exception ex)

@@ -10,7 +10,8 @@ using System.Threading.Tasks;
 using System.Collections;
 using System.ComponentModel;
 using CustomScale.Business.Common.SystemManage;
-using CustomScale.Business.Common.E_Stop;
+using Device = OPCDeviceService.Device;
+using SystemEnum = CustomScale.Business.Common.SystemManage.SystemEnum;
 
 namespace CustomScale.Business.CustomScale
 {
@@ -409,16 +410,16 @@ namespace CustomScale.Business.CustomScale
         }
 
         /// <summary>
-        /// Forwards a state bool to aak when it is set. Exceptions from the handler are logged and
+        /// Forwards a state bool to ConnectionComplete when it is set. Exceptions from the handler are logged and
         /// not rethrown, so one failing subscriber does not end the data-change callback.
         /// </summary>
         private void isPLCStateChange(bool isConnection)
         {
             try
             {
-                if (aak != null)
+                if (ConnectionComplete != null)
                 {
-                    aak.Invoke(isConnection);
+                    ConnectionComplete.Invoke(isConnection);
                 }
             }
             catch (Exception ex)
@@ -469,7 +470,7 @@ namespace CustomScale.Business.CustomScale
 
         /// <summary>
         /// Turns raw integer readings into scaled doubles keyed by client handle, then hands the
-        /// whole dictionary to aab in one call.
+        /// whole dictionary to ScaleRealTimeValue in one call.
         /// </summary>
         private void OPCGroupScaleRealValue_DataChange(int TransactionID, int NumItems, ref Array ClientHandles, ref Array ItemValues, ref Array Qualities, ref Array TimeStamps)
         {
@@ -522,9 +523,9 @@ namespace CustomScale.Business.CustomScale
                                 }
                             }
 
-                            if (aab != null)
+                            if (ScaleRealTimeValue != null)
                             {
-                                aab(dicRealValue);
+                                ScaleRealTimeValue(dicRealValue);
                             }
                         }
                     }
@@ -577,7 +578,7 @@ namespace CustomScale.Business.CustomScale
         }
 
         /// <summary>
-        /// Reports only good-quality batches, passing them to aaa under the key "Measurement" as
+        /// Reports only good-quality batches, passing them to RealTimeValue under the key "Measurement" as
         /// handle-to-bool pairs.
         /// </summary>
         private void OPCGroupMeasuringFlag_DataChange(int TransactionID, int NumItems, ref Array ClientHandles, ref Array ItemValues, ref Array Qualities, ref Array TimeStamps)
@@ -622,9 +623,9 @@ namespace CustomScale.Business.CustomScale
                                 }
                             }
 
-                            if (aaa != null)
+                            if (RealTimeValue != null)
                             {
-                                aaa("Measurement", dicMeasuring);
+                                RealTimeValue("Measurement", dicMeasuring);
                             }
                         }
                     }
@@ -719,9 +720,9 @@ namespace CustomScale.Business.CustomScale
                                 }
                             }
 
-                            if (aaa != null)
+                            if (RealTimeValue != null)
                             {
-                                aaa("Alarm", dicAlarm);
+                                RealTimeValue("Alarm", dicAlarm);
                             }
                         }
                     }
@@ -776,7 +777,7 @@ namespace CustomScale.Business.CustomScale
 
         /// <summary>
         /// Same filtering as the other bool groups. Only good-quality items whose handles belong to
-        /// this group are passed to aaa.
+        /// this group are passed to RealTimeValue.
         /// </summary>
         private void OPCGroupControlPoint_DataChange(int TransactionID, int NumItems, ref Array ClientHandles, ref Array ItemValues, ref Array Qualities, ref Array TimeStamps)
         {
@@ -817,9 +818,9 @@ namespace CustomScale.Business.CustomScale
                                 }
                             }
 
-                            if (aaa != null)
+                            if (RealTimeValue != null)
                             {
-                                aaa("Handshake", dicControlPoint);
+                                RealTimeValue("Handshake", dicControlPoint);
                             }
                         }
                     }

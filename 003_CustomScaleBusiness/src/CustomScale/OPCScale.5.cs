@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CustomScale.Business.Common.SystemManage;
+using SystemEnum = CustomScale.Business.Common.SystemManage.SystemEnum;
 using OPCDeviceService.Device;
 using Common;
 using System.ComponentModel;
@@ -40,11 +41,11 @@ namespace CustomScale.Business.CustomScale
                         arrLog = new ArrayList();
                         arrLog.Add("下一次计量旗标写入成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
-                        // The zz callback runs only after a fully successful write, on the thread
+                        // The NextMeasurementFlagComplete callback runs only after a fully successful write, on the thread
                         // that raised the completion event.
-                        if (zz != null)
+                        if (NextMeasurementFlagComplete != null)
                         {
-                            zz();
+                            NextMeasurementFlagComplete();
                         }
                     }
                     else
@@ -205,12 +206,12 @@ namespace CustomScale.Business.CustomScale
                                 Log.GetIns().WriteReadmeLog(arrLog,Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
                                 if (arrClientHandles.Count() > 0)
                                 {
-                                    if (aad != null)
+                                    if (ManualMeasuringSignalWriteComplete != null)
                                     {
                                         // The first client handle is cast back to the signal enum.
                                         // This relies on the same handle-equals-enum mapping used
                                         // when the write was built.
-                                        aad(true, (SystemEnum.ManualMeasuringSignal)arrClientHandles[0]);
+                                        ManualMeasuringSignalWriteComplete(true, (SystemEnum.ManualMeasuringSignal)arrClientHandles[0]);
                                     }
                                 }
                             }
@@ -221,9 +222,9 @@ namespace CustomScale.Business.CustomScale
                                 Log.GetIns().WriteReadmeLog(arrLog,Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
                                 if (arrClientHandles.Count() > 0)
                                 {
-                                    if (aad != null)
+                                    if (ManualMeasuringSignalWriteComplete != null)
                                     {
-                                        aad(false, (SystemEnum.ManualMeasuringSignal)arrClientHandles[0]);
+                                        ManualMeasuringSignalWriteComplete(false, (SystemEnum.ManualMeasuringSignal)arrClientHandles[0]);
                                     }
                                 }
                             }
@@ -747,11 +748,11 @@ namespace CustomScale.Business.CustomScale
                                 }
                             }
                         }
-                        // The aaf callback receives a dictionary keyed by client handle. The
+                        // The GetDoubleParameterComplete callback receives a dictionary keyed by client handle. The
                         // dictionary may be partial, or empty if nothing matched.
-                        if (aaf != null)
+                        if (GetDoubleParameterComplete != null)
                         {
-                            aaf(SystemEnum.SystemSettingTypeEnum.VibrationOpen, dicValue);
+                            GetDoubleParameterComplete(SystemEnum.SystemSettingTypeEnum.VibrationOpen, dicValue);
                         }
                     }
                     else
@@ -769,7 +770,7 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                // Only a fully successful save raises aae. A failed save is neither logged nor
+                // Only a fully successful save raises SaveParameterComplete. A failed save is neither logged nor
                 // retried here, unlike the signal writes.
                 if (Errors.Length > 0)
                 {
@@ -780,9 +781,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog = new ArrayList();
                         arrLog.Add("保存气锤振动开时间成功");
                         Log.GetIns().WriteReadmeLog(arrLog,Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.VibrationOpen);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.VibrationOpen);
                         }
                     }
                 }

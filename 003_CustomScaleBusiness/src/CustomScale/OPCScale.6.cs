@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CustomScale.Business.Common.SystemManage;
 using System.Collections;
-using CustomScale.Business.BLL;
+using SystemEnum = CustomScale.Business.Common.SystemManage.SystemEnum;
 using OPCDeviceService;
 using Common;
 using System.ComponentModel;
@@ -119,11 +119,11 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
 
-                        // Read results reach listeners only through aaf, keyed by client handle.
+                        // Read results reach listeners only through GetDoubleParameterComplete, keyed by client handle.
                         // When no listener is attached, the values are read and then discarded.
-                        if (aaf != null)
+                        if (GetDoubleParameterComplete != null)
                         {
-                            aaf(SystemEnum.SystemSettingTypeEnum.VibrationClose, dicVibrationClose);
+                            GetDoubleParameterComplete(SystemEnum.SystemSettingTypeEnum.VibrationClose, dicVibrationClose);
                         }
                     }
                     else
@@ -158,11 +158,11 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存气锤振动关时间成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.CallBack, DeviceServiceChannel.Name);
 
-                        // aae tells listeners that every item in the group was written. It is
+                        // SaveParameterComplete tells listeners that every item in the group was written. It is
                         // raised only when all items succeed.
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.VibrationClose);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.VibrationClose);
                         }
                     }
                 }
@@ -262,9 +262,9 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
 
-                        if (aaf != null)
+                        if (GetDoubleParameterComplete != null)
                         {
-                            aaf(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout, dicMeasuringTimeout);
+                            GetDoubleParameterComplete(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout, dicMeasuringTimeout);
                         }
                     }
                     else
@@ -298,9 +298,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存计量超时时间成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.CallBack, DeviceServiceChannel.Name);
 
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout);
                         }
                     }
                 }
@@ -419,9 +419,9 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
 
-                        if (aaf != null)
+                        if (GetDoubleParameterComplete != null)
                         {
-                            aaf(SystemEnum.SystemSettingTypeEnum.OtherSystemParameter, dicOtherSystemParameter);
+                            GetDoubleParameterComplete(SystemEnum.SystemSettingTypeEnum.OtherSystemParameter, dicOtherSystemParameter);
                         }
                     }
                 }
@@ -451,9 +451,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存其他参数成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.CallBack, DeviceServiceChannel.Name);
 
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout);
                         }
                     }
                 }
@@ -547,11 +547,11 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
 
-                        // Boolean groups report through aag instead of aaf, because their
+                        // Boolean groups report through GetBoolenParameterComplete instead of GetDoubleParameterComplete, because their
                         // dictionary holds bool values rather than double.
-                        if (aag != null)
+                        if (GetBoolenParameterComplete != null)
                         {
-                            aag(SystemEnum.SystemSettingTypeEnum.MachineType, dicMachineType);
+                            GetBoolenParameterComplete(SystemEnum.SystemSettingTypeEnum.MachineType, dicMachineType);
                         }
                     }
                 }
@@ -581,9 +581,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存机台类型成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.CallBack, DeviceServiceChannel.Name);
 
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.MachineType);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.MachineType);
                         }
                     }
                 }
@@ -676,9 +676,9 @@ namespace CustomScale.Business.CustomScale
 
                         // Listeners receive this group's flags under
                         // SystemSettingTypeEnum.BucketType.
-                        if (aag != null)
+                        if (GetBoolenParameterComplete != null)
                         {
-                            aag(SystemEnum.SystemSettingTypeEnum.BucketType, dicBlankingWay);
+                            GetBoolenParameterComplete(SystemEnum.SystemSettingTypeEnum.BucketType, dicBlankingWay);
                         }
                     }
                 }
@@ -709,9 +709,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存下料方式成功");
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.CallBack, DeviceServiceChannel.Name);
 
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemEnum.SystemSettingTypeEnum.BucketType);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.BucketType);
                         }
                     }
                 }
@@ -805,11 +805,11 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
 
-                        // Empty-position signals go to the same aag listener as the other boolean
+                        // Empty-position signals go to the same GetBoolenParameterComplete listener as the other boolean
                         // groups, told apart by the EmptyMachine key.
-                        if (aag != null)
+                        if (GetBoolenParameterComplete != null)
                         {
-                            aag(SystemEnum.SystemSettingTypeEnum.EmptyMachine, dicEmptyMachine);
+                            GetBoolenParameterComplete(SystemEnum.SystemSettingTypeEnum.EmptyMachine, dicEmptyMachine);
                         }
                     }
                 }

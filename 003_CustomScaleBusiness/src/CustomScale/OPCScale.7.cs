@@ -34,9 +34,9 @@ namespace CustomScale.Business.CustomScale
                         arrLog.Add("保存下料方式成功");
                         global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.OPCScale, DeviceServiceChannel.Name);
                         //下料方式完成
-                        if (aae != null)
+                        if (SaveParameterComplete != null)
                         {
-                            aae(SystemSettingTypeEnum.EmptyMachine);
+                            SaveParameterComplete(SystemSettingTypeEnum.EmptyMachine);
                         }
                     }
                     #endregion
@@ -206,7 +206,7 @@ namespace CustomScale.Business.CustomScale
                     Array.Copy(Errors, intError, Errors.Length);
                     #region
                     // Success means every item returned 0. Only then is the matching event raised:
-                    // aai for a bucket reset, aaj for a scan-flag reset, and aah for a scan with
+                    // ScanResetBucketNoComplete for a bucket reset, ScanResetFlagComplete for a scan-flag reset, and ScanWriteComplete for a scan with
                     // its bucket.
                     if (intError.Where(b => b != 0).Count() == 0)
                     {
@@ -221,9 +221,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog = new ArrayList();
                             arrLog.Add("桶号复位成功  Bucket");
                             global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.OPCScale, DeviceServiceChannel.Name + "Barcode");
-                            if (aai != null)
+                            if (ScanResetBucketNoComplete != null)
                             {
-                                aai();
+                                ScanResetBucketNoComplete();
                             }
                         }
                         else if (TransactionID == (DeviceServiceBarcodeCodeScanning.TransactionID + 2))
@@ -231,9 +231,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog = new ArrayList();
                             arrLog.Add("扫描完成旗标复位成功 Scan");
                             global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.OPCScale, DeviceServiceChannel.Name + "Barcode");
-                            if (aaj != null)
+                            if (ScanResetFlagComplete != null)
                             {
-                                aaj();
+                                ScanResetFlagComplete();
                             }
                         }
                         else
@@ -241,9 +241,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog = new ArrayList();
                             arrLog.Add("扫描成功，写入桶号和扫描完成旗标成功 Scan Bucket");
                             global::Common.Log.GetIns().WriteReadmeLog(arrLog, global::Common.Log.LogType.OPCScale, DeviceServiceChannel.Name + "Barcode");
-                            if (aah != null)
+                            if (ScanWriteComplete != null)
                             {
-                                aah();
+                                ScanWriteComplete();
                             }
                         }
                     }

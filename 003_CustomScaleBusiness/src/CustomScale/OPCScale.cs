@@ -3,9 +3,7 @@ using System.Collections.Generic;
 
 using OPCDeviceService.Handshake;
 using CustomScale.Business.CustomModel;
-using CustomScale.Business.CustomEventArgs;
 using OPCDeviceService.Device;
-using AutoScale.Entity;
 using AutoScale.BLL;
 
 namespace CustomScale.Business.CustomScale
