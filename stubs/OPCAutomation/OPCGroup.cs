@@ -38,18 +38,18 @@ namespace OPCAutomation
         public event AsyncReadCompleteEventHandler AsyncReadComplete;
 
         /// <summary>
-        /// A subscribed group gets DataChange; subscribing sends the current values once.
+        /// A subscribed group gets DataChange; subscribing first sends the current values once.
         /// </summary>
         public bool IsSubscribed
         {
             get { return isSubscribed; }
             set
             {
-                isSubscribed = value;
                 if (value)
                 {
                     OnDataChange(null);
                 }
+                isSubscribed = value;
             }
         }
 

@@ -735,8 +735,8 @@ namespace CustomScale.Business.CustomScale
                 // outer catch, so they neither raise isPause nor get logged here.
                 Task t = new Task(() =>
                 {
-                    //写入暂停值
-                    OPCGroupPause.AsyncWrite(new Dictionary<int, object>() { { OPCGroupPause.DeviceItem[0].ServerHandle, value } }, DeviceServicePause.TransactionID);
+                    //写入暂停值（False 用基准事务号+1，回调据此区分）
+                    OPCGroupPause.AsyncWrite(new Dictionary<int, object>() { { OPCGroupPause.DeviceItem[0].ServerHandle, value } }, DeviceServicePause.TransactionID + (value ? 0 : 1));
                 });
                 t.Start();
             }

@@ -152,9 +152,9 @@ namespace CustomScale.Business.CustomScale
                             arrLog = new ArrayList();
                             arrLog.Add(string.Format("{0}PC 写入手动配方写入成功信号 {1} 开始", ManualMeasuringSignal,value ? "True" : "False"));
                             Log.GetIns().WriteReadmeLog(arrLog,Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
-                            // Every manual signal write uses the group's base transaction ID,
-                            // whatever value is being written.
-                            OPCGroupManualMeasuringSignal.AsyncWrite(dic, DeviceServiceManualMeasuringSignal.TransactionID);
+                            // A True write uses the group's base transaction ID and a False write
+                            // the base ID + 1, so the completion can tell which value was written.
+                            OPCGroupManualMeasuringSignal.AsyncWrite(dic, DeviceServiceManualMeasuringSignal.TransactionID + (value ? 0 : 1));
                         }
                         else
                         {

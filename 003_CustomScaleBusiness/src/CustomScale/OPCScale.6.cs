@@ -453,7 +453,7 @@ namespace CustomScale.Business.CustomScale
 
                         if (SaveParameterComplete != null)
                         {
-                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.MeasuringTimeout);
+                            SaveParameterComplete(SystemEnum.SystemSettingTypeEnum.OtherSystemParameter);
                         }
                     }
                 }
