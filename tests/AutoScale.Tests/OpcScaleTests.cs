@@ -48,14 +48,14 @@ namespace AutoScale.Tests
                 && server.MyServer.OPCGroups.Count(n => n.IsSubscribed) == channel.listGroups.Count(n => n.DataChange));
 
             scale.SaveParameterComplete += n => events.Enqueue("Save " + n);
-            scale.GetDoubleParameterComplete += (n, d) => events.Enqueue("Get " + n + " " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
-            scale.GetBoolenParameterComplete += (n, d) => events.Enqueue("Get " + n + " " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
-            scale.DataUpLoadBucketComplete += d => events.Enqueue("Buckets " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
-            scale.DataUpLoadMeasureBucketComplete += d => events.Enqueue("Measuring " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
+            scale.GetDoubleParameterComplete += (n, d) => events.Enqueue("Get " + n + " " + Text(d));
+            scale.GetBoolenParameterComplete += (n, d) => events.Enqueue("Get " + n + " " + Text(d));
+            scale.DataUpLoadBucketComplete += d => events.Enqueue("Buckets " + Text(d));
+            scale.DataUpLoadMeasureBucketComplete += d => events.Enqueue("Measuring " + Text(d));
             scale.ManualMeasuringSignalWriteComplete += (v, n) => events.Enqueue("Manual " + n + " " + v);
             scale.ConnectionComplete += v => events.Enqueue("Connection " + v);
-            scale.RealTimeValue += (tag, d) => events.Enqueue(tag + " " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
-            scale.ScaleRealTimeValue += d => events.Enqueue("Scale " + string.Join(",", d.Select(v => v.Key + "=" + v.Value)));
+            scale.RealTimeValue += (tag, d) => events.Enqueue(tag + " " + Text(d));
+            scale.ScaleRealTimeValue += d => events.Enqueue("Scale " + Text(d));
             scale.SystemRunComplete += () => events.Enqueue("Run");
             scale.SystemRestartComplete += () => events.Enqueue("Restart");
             scale.SystemResetComplete += () => events.Enqueue("Reset");
@@ -283,6 +283,11 @@ namespace AutoScale.Tests
             var ingredients = new List<IngredientModel>(new IngredientModel[35]);
             ingredients[0] = new IngredientModel { IngredientLabel = label, IngredientRequiredvalue = demand };
             return new FormulaDetailModel { IngredientList = ingredients };
+        }
+
+        private static string Text<T>(Dictionary<int, T> values)
+        {
+            return string.Join(",", values.Select(n => n.Key + "=" + n.Value));
         }
 
         private string Id(string groupAndItem)

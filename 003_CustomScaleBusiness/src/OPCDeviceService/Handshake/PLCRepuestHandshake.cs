@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Common;
 
 namespace OPCDeviceService.Handshake
 {
@@ -33,14 +35,25 @@ namespace OPCDeviceService.Handshake
         private bool isGetRequestOFF;
 
         /// <summary>
-        /// 在最近连接的OPC服务（Server.Current）上加载交握组
+        /// 在最近连接的OPC服务（Server.Current）上后台加载交握组，失败只记日志
         /// </summary>
         public PLCRepuestHandshake(string HandshakeName)
         {
-            Device.Group deviceGroup = Server.Current.Setting.listChannels.SelectMany(n => n.listGroups).Where(n => n.Name == "PLCHandShake" + HandshakeName).FirstOrDefault();
-            group = new Group(Server.Current, deviceGroup);
-            group.DataChange += Group_DataChange;
-            group.InitLoad();
+            Server server = Server.Current;
+            Task.Run(() =>
+            {
+                try
+                {
+                    Device.Group deviceGroup = server.Setting.listChannels.SelectMany(n => n.listGroups).Where(n => n.Name == "PLCHandShake" + HandshakeName).FirstOrDefault();
+                    group = new Group(server, deviceGroup);
+                    group.DataChange += Group_DataChange;
+                    group.InitLoad();
+                }
+                catch (Exception ex)
+                {
+                    Log.GetIns().WriteErrorLog(ex, Log.LogType.OPC);
+                }
+            });
         }
 
         /// <summary>
@@ -80,7 +93,7 @@ namespace OPCDeviceService.Handshake
             {
                 bool startValue, requestValue;
                 values.TryGetValue(StartName ?? "", out startValue);
-                values.TryGetValue(RequestName ?? "", out requestValue);
+                bool isRequestRead = values.TryGetValue(RequestName ?? "", out requestValue);
                 if (startValue && requestValue)
                 {
                     start = !isStart;
@@ -90,7 +103,7 @@ namespace OPCDeviceService.Handshake
                 {
                     isStart = false;
                 }
-                if (isGetRequestOFF && !requestValue)
+                if (isGetRequestOFF && isRequestRead && !requestValue)
                 {
                     isGetRequestOFF = false;
                     requestOFF = true;
