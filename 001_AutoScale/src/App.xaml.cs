@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 
 namespace AutoScale
@@ -7,5 +8,16 @@ namespace AutoScale
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// 启动时载入当前语言（App.config 的 Language）的资源字典，菜单切换语言时再加入新语言的
+        /// </summary>
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            Resources.MergedDictionaries.Add(new ResourceDictionary()
+            {
+                Source = new Uri(string.Format("Resources/Resources.{0}.xaml", Common.Mtd.Language), UriKind.RelativeOrAbsolute)
+            });
+        }
     }
 }

@@ -8,15 +8,18 @@ namespace AutoScale.Common
     /// </summary>
     public class Mtd
     {
-        private static string language = Setting("Language", "zh-CN");
+        static Mtd()
+        {
+            Language = Setting("Language", "zh-CN");
+        }
 
         /// <summary>
-        /// 当前语言（如 zh-CN、en-US）
+        /// 当前语言（如 zh-CN、en-US），与权限库的 UserAuthorityManagementWinform.Common.Mtd.Language 是同一个值
         /// </summary>
         public static string Language
         {
-            get { return language; }
-            set { language = value; }
+            get { return UserAuthorityManagementWinform.Common.Mtd.Language; }
+            set { UserAuthorityManagementWinform.Common.Mtd.Language = value; }
         }
 
         /// <summary>

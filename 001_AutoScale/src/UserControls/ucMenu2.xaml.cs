@@ -113,14 +113,17 @@ namespace AutoScale.UserControls
         {
             try
             {
-                // The authority library keeps its own Language value. It is copied here before the
-                // menu is built, so the items are generated in the current language.
+                // Common.Mtd.Language reads and writes the authority library's Language, so this
+                // copy keeps the value; the items are generated in the current language.
                 UserAuthorityManagementWinform.Common.Mtd.Language = Common.Mtd.Language;
 
                 UserAuthorityManagementWinform.BLL.B_Interface bll_Interface = new UserAuthorityManagementWinform.BLL.B_Interface();
-                // Only MenuClickDelegEvent is wired to menu clicks. MenuClickDelegEvent2 and
-                // MenuClickDelegEvent3 are not registered in this method.
+                // A menu click reaches MenuClickDelegEvent (the item's command array) or, for items
+                // whose command is their menu code, MenuClickDelegEvent3 (forwarded to
+                // MenuClickDeleg); each item goes through one of them. MenuClickDelegEvent2 is not
+                // registered.
                 bll_Interface.SetMenuClickDelegentEvent(MenuClickDelegEvent);
+                bll_Interface.SetMenuClickDelegentEvent(MenuClickDelegEvent3);
                 bll_Interface.GenerateMenu(ref this.mRoot);
 
                 // Permissions are applied after GenerateMenu, so it works on the items that were
