@@ -63,6 +63,14 @@ namespace AutoScale
             // bindings stay on the old object unless they are set again.
             M1 = new ManualScalePC("PCManualScale");
             M1.RefreshWorkOrderShow += bindWOSchedule;
+            // The panel's buttons (ucMS_PC is a type of this assembly, so its events are
+            // subscribed here: XAML attributes on them would not be hooked up).
+            MWS1.MachineRun += MWS1_MachineRun;
+            MWS1.WeighingOk += MWS1_WeighingOk;
+            MWS1.ParamSetting += MWS1_ParamSetting;
+            MWS1.WorkOrderGiveUp += MWS1_WorkOrderGiveUp;
+            MWS1.SwitchWorkOrder += MWS_SwitchWorkOrder;
+            MWS1.ForceEndingWorkOrder += MWS_ForceEndingWorkOrder;
             // GridMWS and gState share one work-order object, so the scale lights and the metering
             // panel always show the same order.
             GridMWS.DataContext = M1.CurrentWorkOrder;
@@ -265,12 +273,14 @@ namespace AutoScale
             try
             {
 
-                // On Yes this only reloads the schedule; it does not call CheckSwitchWO.
+                // On Yes the next waiting order is switched in through CheckSwitchWO, then the
+                // schedule is reloaded.
                 if (MessageBox.Show((this.TryFindResource("A248") == null) ? "确定插单?" : this.TryFindResource("A248").ToString(), "Message", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
                 {
                     return;
                 }
-                bindWOSchedule();
+                if (CheckSwitchWO(M1.CurrentWorkOrder.WorkOrderNo, M1.CurrentWorkOrder.BucketNo))
+                    bindWOSchedule();
             }
             catch (Exception e)
             {

@@ -1,5 +1,7 @@
 using AutoScale.Business.StationUI.Manual;
+using AutoScale.Model.ManualPC;
 using System;
+using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
@@ -49,6 +51,7 @@ namespace AutoScale.UserControls
             tbBatchBarcode.SetBinding(TextBlock.TextProperty, new Binding("BatchBarcode") { Source = this });
             tbBatchWeight.SetBinding(TextBlock.TextProperty, new Binding("BatchWeight") { Source = this });
             tbRealWeight.SetBinding(TextBlock.TextProperty, new Binding("RealWeight") { Source = this });
+            dgSchedule.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ListScheduleDetails") { Source = this });
         }
 
         #region 前台呈现显示的字段定义
@@ -230,6 +233,17 @@ namespace AutoScale.UserControls
 
         #endregion
 
+        /// <summary>
+        /// 工单排程；换一个新集合即刷新列表
+        /// </summary>
+        public static readonly DependencyProperty ListScheduleDetailsProperty = DependencyProperty.Register("ListScheduleDetails", typeof(ObservableCollection<ScheduleDetail>), typeof(ucMS_PC));
+
+        public ObservableCollection<ScheduleDetail> ListScheduleDetails
+        {
+            get { return (ObservableCollection<ScheduleDetail>)GetValue(ListScheduleDetailsProperty); }
+            set { SetValue(ListScheduleDetailsProperty, value); }
+        }
+
         #endregion
 
         #endregion
@@ -257,6 +271,37 @@ namespace AutoScale.UserControls
         {
             if (ParamSetting != null)
                 ParamSetting();
+        }
+
+        /// <summary>
+        /// 启动称量、工单结束、插单、强制结束工单，各由一个按钮触发
+        /// </summary>
+        public event Action MachineRun;
+        private void btnMachineRun_Click(object sender, RoutedEventArgs e)
+        {
+            if (MachineRun != null)
+                MachineRun();
+        }
+
+        public event Action WorkOrderGiveUp;
+        private void btnWorkOrderGiveUp_Click(object sender, RoutedEventArgs e)
+        {
+            if (WorkOrderGiveUp != null)
+                WorkOrderGiveUp();
+        }
+
+        public event Action SwitchWorkOrder;
+        private void btnSwitchWorkOrder_Click(object sender, RoutedEventArgs e)
+        {
+            if (SwitchWorkOrder != null)
+                SwitchWorkOrder();
+        }
+
+        public event Action ForceEndingWorkOrder;
+        private void btnForceEndingWorkOrder_Click(object sender, RoutedEventArgs e)
+        {
+            if (ForceEndingWorkOrder != null)
+                ForceEndingWorkOrder();
         }
 
         #endregion
