@@ -11,12 +11,7 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Collections.ObjectModel;
 
-using DeviceService.Interface;
-using DeviceService.BLL;
-using DeviceService.Model;
-
 using AutoScale.BLL;
-using AutoScale.BLL.AWS;
 using AutoScale.BLL.Forms;
 using AutoScale.Business.StationUI.Manual;
 
@@ -24,20 +19,12 @@ using AutoScale.Forms;
 using AutoScale.Forms.frmTemplates;
 using AutoScale.Model;
 using AutoScale.Model.ManualPC;
-using AutoScale.Model.StationUI;
-using AutoScale.Model.Others;
 
-using AutoScale.ModelP;
-using AutoScale.BarcodePrint;
-
-using UserAuthority.BLL;
-using UserAuthority.DAL;
-using UserAuthority.Model;
+using UserAuthorityManagementWinform.BLL;
+using UserAuthorityManagementWinform.DAL;
+using UserAuthorityManagementWinform.Model;
 
 using Common;
-using OPCDeviceService;
-using UserAuthority.Common;
-using FBSDeviceService;
 
 namespace AutoScale
 {
@@ -47,7 +34,7 @@ namespace AutoScale
     public partial class ManualScalePC01 : Window
     {
         #region General
-        B_Api bu = new B_Api();
+        B_Interface bu = new B_Interface();
         ManualScalePC M1;
         #endregion
         
@@ -71,6 +58,9 @@ namespace AutoScale
             MWS1.WorkOrderGiveUp += MWS1_WorkOrderGiveUp;
             MWS1.SwitchWorkOrder += MWS_SwitchWorkOrder;
             MWS1.ForceEndingWorkOrder += MWS_ForceEndingWorkOrder;
+            Menu1.AfterMenuClick += Menu1_AfterMenuClick;
+            Menu1.ChangeLang += Menu1_ChangeLang;
+            Menu1.MenuClickDeleg += MenuClickEvent;
             // GridMWS and gState share one work-order object, so the scale lights and the metering
             // panel always show the same order.
             GridMWS.DataContext = M1.CurrentWorkOrder;
@@ -413,8 +403,8 @@ namespace AutoScale
 
                 // 註冊權限調用的事件
                 // 此兩行特別说明：當權限後傳回來時運行此事件
-                bu.SetFormAuthCheckDelegentEvent(new UserAuthority.DAL.D_Api.DelegEvent(deleg1));
-                bu.SetFormAuthInitDelegentEvent(new UserAuthority.DAL.D_Api.DelegEvent(deleg1));
+                bu.SetFormAuthCheckDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(deleg1));
+                bu.SetFormAuthInitDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(deleg1));
                 Menu1.MenuLoad();
 
                 
@@ -615,7 +605,7 @@ namespace AutoScale
                         break;
 
                     case "M022": //用戶自行更改密碼
-                        UserAuthority.FormsStyle2.frm_UserChangePassword frm_UserChangePassword = new UserAuthority.FormsStyle2.frm_UserChangePassword();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword frm_UserChangePassword = new UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword();
                         frm_UserChangePassword.ShowDialog();
                         break;
 
@@ -628,31 +618,31 @@ namespace AutoScale
                     case "M024": //简体中文
                         // The shared language setting is changed before the menu is switched, so
                         // screens opened afterwards use the new culture code.
-                        UserAuthority.Common.Mtd.Language = "zh-CN";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "zh-CN";
                         this.Menu1._changeLanguage("zh-CN");
                         break;
 
                     case "M025": //繁体中文
-                        UserAuthority.Common.Mtd.Language = "zh-TW";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "zh-TW";
                         this.Menu1._changeLanguage("zh-TW");
                         break;
 
                     case "M026": //英文
-                        UserAuthority.Common.Mtd.Language = "en-US";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "en-US";
                         this.Menu1._changeLanguage("en-US");
                         break;
 
                     case "M027": //印尼
-                        UserAuthority.Common.Mtd.Language = "id-ID";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "id-ID";
                         this.Menu1._changeLanguage("id-ID");
                         break;
 
                     case "M028": //越文
-                        UserAuthority.Common.Mtd.Language = "vi-VN";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "vi-VN";
                         this.Menu1._changeLanguage("vi-VN");
                         break;
                     case "M053": //泰文
-                        UserAuthority.Common.Mtd.Language = "th-TH";
+                        UserAuthorityManagementWinform.Common.Mtd.Language = "th-TH";
                         this.Menu1._changeLanguage("th-TH");
                         break;
 
@@ -697,12 +687,12 @@ namespace AutoScale
                         break;
 
                     case "M034": //群組 ShowDialog
-                        UserAuthority.FormsStyle2.frm_UserGroup frm_UserGroup = new UserAuthority.FormsStyle2.frm_UserGroup();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_UserGroup frm_UserGroup = new UserAuthorityManagementWinform.FormsStyle2.frm_UserGroup();
                         frm_UserGroup.ShowDialog();
                         break;
 
                     case "M035":  //權限細項
-                        UserAuthority.FormsStyle2.frm_GroupAuthUserWinform frm_GroupAuthUserWinform = new UserAuthority.FormsStyle2.frm_GroupAuthUserWinform();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_GroupAuthUserWinform frm_GroupAuthUserWinform = new UserAuthorityManagementWinform.FormsStyle2.frm_GroupAuthUserWinform();
                         frm_GroupAuthUserWinform.ShowDialog();
                         break;
 
@@ -715,12 +705,12 @@ namespace AutoScale
                         break;
 
                     case "M038": //User轉換 ShowDialog
-                        UserAuthority.FormsStyle2.frm_User frm_User = new UserAuthority.FormsStyle2.frm_User();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_User frm_User = new UserAuthorityManagementWinform.FormsStyle2.frm_User();
                         frm_User.ShowDialog();
                         break;
 
                     case "M039": //user&group ShowDialog
-                        UserAuthority.FormsStyle2.frm_UserGroupMapping frm_UserGroupMapping = new UserAuthority.FormsStyle2.frm_UserGroupMapping();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_UserGroupMapping frm_UserGroupMapping = new UserAuthorityManagementWinform.FormsStyle2.frm_UserGroupMapping();
                         frm_UserGroupMapping.ShowDialog();
                         break;
                     case "M040": //配料批次
@@ -733,7 +723,7 @@ namespace AutoScale
                         frm_TankStorageAdd.ShowDialog();
                         break;
                     case "M042": //参数设定
-                        UserAuthority.FormsStyle2.frm_Init frm_Init = new UserAuthority.FormsStyle2.frm_Init();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_Init frm_Init = new UserAuthorityManagementWinform.FormsStyle2.frm_Init();
                         frm_Init.ShowDialog();
                         break;
                     case "M043":
@@ -746,7 +736,7 @@ namespace AutoScale
                         break;
                     case "M045":
                         // The backup form takes the language from Common.Mtd.Language, not from
-                        // UserAuthority.Common.Mtd.Language, which is the value the language menu
+                        // UserAuthorityManagementWinform.Common.Mtd.Language, which is the value the language menu
                         // items set.
                         DataBackupRestore.PCDataBackRestore frm_DBBackup = new DataBackupRestore.PCDataBackRestore(Common.Mtd.Language);
                         frm_DBBackup.ShowDialog();
