@@ -1,7 +1,8 @@
 // Stand-in: the OPC server (and the PLC registers it serves), which this program cannot have here.
 // An in-memory server: items are keyed by ItemID and keep their values. Group writes store values,
 // reads return the stored values, and the subscribed groups get DataChange when a value changes.
-// A test or an example plays the PLC through SetValue / GetValue, and makes writes fail with FailWrites.
+// A test or an example plays the PLC through SetValue / GetValue, and makes writes fail with FailWrites;
+// ShutDown plays the server shutting down.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +30,8 @@ namespace OPCAutomation
         private readonly Dictionary<string, int> handles = new Dictionary<string, int>();
         private readonly Dictionary<string, int> failWrites = new Dictionary<string, int>();
         private readonly List<OPCGroup> groups = new List<OPCGroup>();
+
+        internal event ServerShutDownEventHandler ShuttingDown;
 
         /// <summary>
         /// The server with this name (the ProgID a client connects to); made on first use.
@@ -97,6 +100,14 @@ namespace OPCAutomation
                 values.Clear();
                 failWrites.Clear();
             }
+        }
+
+        /// <summary>
+        /// The server shuts down: every connected client gets ServerShutDown with the reason.
+        /// </summary>
+        public void ShutDown(string reason)
+        {
+            ShuttingDown?.Invoke(reason);
         }
 
         internal int Handle(string itemID)

@@ -5,9 +5,16 @@ using System.Collections.Generic;
 
 namespace OPCAutomation
 {
+    public delegate void ServerShutDownEventHandler(string Reason);
+
     public class OPCServer
     {
         internal OPCMemoryServer Memory;
+
+        /// <summary>
+        /// The server is shutting down (OPCMemoryServer.ShutDown).
+        /// </summary>
+        public event ServerShutDownEventHandler ServerShutDown;
 
         public OPCGroups OPCGroups { get; private set; }
 
@@ -18,6 +25,12 @@ namespace OPCAutomation
         {
             Memory = OPCMemoryServer.Get(ProgID);
             OPCGroups = new OPCGroups(this);
+            Memory.ShuttingDown += OnShutDown;
+        }
+
+        private void OnShutDown(string Reason)
+        {
+            ServerShutDown?.Invoke(Reason);
         }
 
         /// <summary>
@@ -30,6 +43,7 @@ namespace OPCAutomation
                 Memory.RemoveGroup(group);
             }
             OPCGroups = new OPCGroups(this);
+            Memory.ShuttingDown -= OnShutDown;
         }
     }
 
