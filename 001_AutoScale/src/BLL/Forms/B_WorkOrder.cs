@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using AutoScale.BLL.DAL;
+using AutoScale.Model;
 using MySqlConnector;
 
 namespace AutoScale.BLL.Forms
@@ -19,6 +23,97 @@ namespace AutoScale.BLL.Forms
                 " FROM WorkOrder w JOIN FormulaDetail d ON d.FormulaGuid = w.FormulaGuid" +
                 " WHERE w.WorkOrderNo = @WorkOrderNo ORDER BY d.ChannelNo",
                 new MySqlParameter("@WorkOrderNo", WorkOrderNo));
+        }
+
+        /// <summary>
+        /// 下一张要生产的工单（生产中的优先，其次按 SortID 排队等待的）：WorkOrderNo、Batch、FinishBatch、FormulaCode、FormulaName；没有时为空表
+        /// </summary>
+        public DataTable GetNextWorkOrder()
+        {
+            return DbHelper.GetTable(
+                "SELECT w.WorkOrderNo, w.Batch, w.FinishBatch, f.FormulaCode, f.FormulaName" +
+                " FROM WorkOrder w JOIN Formula f ON f.GUID = w.FormulaGuid" +
+                " WHERE w.OrderState < 2 ORDER BY w.OrderState DESC, w.SortID LIMIT 1");
+        }
+
+        /// <summary>
+        /// 工单开始生产（OrderState 1）
+        /// </summary>
+        public void StartWorkOrder(string WorkOrderNo)
+        {
+            DbHelper.Execute("UPDATE WorkOrder SET OrderState = 1 WHERE WorkOrderNo = @WorkOrderNo",
+                new MySqlParameter("@WorkOrderNo", WorkOrderNo));
+        }
+
+        /// <summary>
+        /// 配方的明细（同 GetWorkOrderFormula 的列）与配方名称 FormulaName
+        /// </summary>
+        public DataTable GetFormulaDetail(string FormulaCode)
+        {
+            return DbHelper.GetTable(
+                "SELECT d.ChannelNo, d.MaterialNo, d.MaterialWeight, d.Speed2, d.Speed3, d.Inching, d.DropDiff, d.Tolerance, f.FormulaName" +
+                " FROM Formula f JOIN FormulaDetail d ON d.FormulaGuid = f.GUID" +
+                " WHERE f.FormulaCode = @FormulaCode ORDER BY d.ChannelNo",
+                new MySqlParameter("@FormulaCode", FormulaCode));
+        }
+
+        /// <summary>
+        /// 工单完成一批：按配方明细记下各料仓称得的重量（weights：料仓号→重量 g，没有的记 0），
+        /// 与设定重量之差超过公差的为超差（第一条超差打在超差行 PrintError 1，其余进超差工位表 PrintError 2）；
+        /// 完成批数加一，做完最后一批时工单完工。返回这一批的批号
+        /// </summary>
+        public int AddBatchWeighing(string WorkOrderNo, Dictionary<int, double> weights)
+        {
+            MySqlParameter no = new MySqlParameter("@WorkOrderNo", WorkOrderNo);
+            int batch = Convert.ToInt32(DbHelper.Scalar("SELECT FinishBatch + 1 FROM WorkOrder WHERE WorkOrderNo = @WorkOrderNo", no));
+            int printError = 1;
+            foreach (DataRow row in GetWorkOrderFormula(WorkOrderNo).Rows)
+            {
+                double weight;
+                weights.TryGetValue(Convert.ToInt32(row["ChannelNo"]), out weight);
+                bool isError = Math.Abs(weight - Convert.ToDouble(row["MaterialWeight"])) > Convert.ToDouble(row["Tolerance"]);
+                DbHelper.Execute("INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight, WeighingValue, IsError, PrintError)" +
+                    " VALUES (@WorkOrderNo, @Batch, @ChannelNo, @MaterialNo, @SetWeight, @WeighingValue, @IsError, @PrintError)",
+                    new MySqlParameter("@WorkOrderNo", WorkOrderNo), new MySqlParameter("@Batch", batch),
+                    new MySqlParameter("@ChannelNo", row["ChannelNo"]), new MySqlParameter("@MaterialNo", row["MaterialNo"]),
+                    new MySqlParameter("@SetWeight", row["MaterialWeight"]), new MySqlParameter("@WeighingValue", weight),
+                    new MySqlParameter("@IsError", isError ? 1 : 0), new MySqlParameter("@PrintError", isError ? printError : 0));
+                if (isError)
+                {
+                    printError = 2;
+                }
+            }
+            DbHelper.Execute("UPDATE WorkOrder SET FinishBatch = @Batch, OrderState = IF(@Batch >= Batch, 2, 1), FinishTime = IF(@Batch >= Batch, NOW(), NULL)" +
+                " WHERE WorkOrderNo = @WorkOrderNo",
+                new MySqlParameter("@Batch", batch), new MySqlParameter("@WorkOrderNo", WorkOrderNo));
+            return batch;
+        }
+
+        /// <summary>
+        /// 工单一批的标签内容：配方名称、这一批的称量记录（kg）、超差行的工位
+        /// </summary>
+        public WorkOrderCompletionBarcodeModel GetWorkOrderCompletionBarcode(string WorkOrderNo, int Batch)
+        {
+            DataTable dt = DbHelper.GetTable(
+                "SELECT f.FormulaName, r.ChannelNo, r.WeighingValue, r.IsError, r.PrintError" +
+                " FROM WorkOrder w JOIN Formula f ON f.GUID = w.FormulaGuid" +
+                " LEFT JOIN WeighingRecord r ON r.WorkOrderNo = w.WorkOrderNo AND r.Batch = @Batch" +
+                " WHERE w.WorkOrderNo = @WorkOrderNo ORDER BY r.ChannelNo",
+                new MySqlParameter("@WorkOrderNo", WorkOrderNo), new MySqlParameter("@Batch", Batch));
+            WorkOrderCompletionBarcodeModel model = new WorkOrderCompletionBarcodeModel();
+            model.WorkOrderNo = WorkOrderNo;
+            model.Batch = Batch;
+            model.ProductNo = dt.Rows.Count > 0 ? dt.Rows[0]["FormulaName"].ToString() : "";
+            model.listWeighingRecordModels = dt.Rows.Cast<DataRow>().Where(r => r["ChannelNo"] != DBNull.Value).Select(r => new WeighingRecordModel
+            {
+                ChannelNo_Sort = Convert.ToInt32(r["ChannelNo"]),
+                WeighingValue = Convert.ToDecimal(r["WeighingValue"]) / 1000,
+                IsError = Convert.ToInt32(r["IsError"]),
+                PrintError = Convert.ToInt32(r["PrintError"])
+            }).ToList();
+            WeighingRecordModel rowError = model.listWeighingRecordModels.FirstOrDefault(r => r.PrintError == 1);
+            model.AlarmStation = rowError == null ? "" : "[" + rowError.ChannelNo_Sort + "]";
+            return model;
         }
 
         /// <summary>
