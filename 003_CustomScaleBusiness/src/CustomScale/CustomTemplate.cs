@@ -210,8 +210,9 @@ namespace CustomScale
             }
         }
         /// <summary>
-        /// Toggles the PLC mode from the current state. IDLE sends false and MANUAL sends true. Any
-        /// other state sends nothing, so the mode cannot be switched while a run is in progress.
+        /// Toggles the PLC mode from the current state. IDLE sends false and goes MANUAL, MANUAL sends
+        /// true and goes IDLE. Any other state sends nothing, so the mode cannot be switched while a
+        /// run is in progress.
         /// </summary>
         public void AutoManualMode()
         {
@@ -235,6 +236,7 @@ namespace CustomScale
                             opcScale.Auto_Maunal(false);
                         }
                     }
+                    MState = RunningState.MANUAL;
                 }
                 else if (MState == RunningState.MANUAL)
                 {
@@ -252,6 +254,7 @@ namespace CustomScale
                             opcScale.Auto_Maunal(true);
                         }
                     }
+                    MState = RunningState.IDLE;
                 }
             }
             catch (Exception ex)
@@ -491,6 +494,7 @@ namespace CustomScale
                                 opcScale.Pause(true);
                             }
                         }
+                        MState = RunningState.Pause;
                         break;
 
                     case RunningState.Pause:
@@ -508,6 +512,7 @@ namespace CustomScale
                                 opcScale.Pause(false);
                             }
                         }
+                        MState = RunningState.RUNNING;
                         break;
                     case RunningState.MANUAL:
 
@@ -724,11 +729,11 @@ namespace CustomScale
             arrLog = new ArrayList();
             arrLog.Add("按下配方选择按钮");
             Log.GetIns().WriteReadmeLog(arrLog, LogType.Log, TypeHelper.GetIns().GetDescription<LogTypeEnum>(LogTypeEnum.ManualMeasuring));
-            // Formula selection is passed on through ib with no argument and nothing happens when
-            // ib is unset.
-            if (ib != null)
+            // Formula selection is passed on through FormulaToChoose with no argument and nothing
+            // happens when FormulaToChoose is unset.
+            if (FormulaToChoose != null)
             {
-                ib(null);
+                FormulaToChoose(null);
             }
         }
 

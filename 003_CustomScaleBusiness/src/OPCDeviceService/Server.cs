@@ -7,6 +7,13 @@ namespace OPCDeviceService
     /// </summary>
     public class Server
     {
+        public delegate void OPCServerShutDownEventHandler(string Reason);
+
+        /// <summary>
+        /// OPC服务关闭（由 MyServer.ServerShutDown 转发）
+        /// </summary>
+        public event OPCServerShutDownEventHandler OPCServerShutDown;
+
         /// <summary>
         /// 最近连接的OPC服务（PLC请求交握只给名称，挂在这个服务上）
         /// </summary>
@@ -24,6 +31,13 @@ namespace OPCDeviceService
             Setting = setting;
             MyServer = new OPCServer();
             MyServer.Connect(setting.ServerName, setting.ServerIP);
+            MyServer.ServerShutDown += (string Reason) =>
+            {
+                if (OPCServerShutDown != null)
+                {
+                    OPCServerShutDown(Reason);
+                }
+            };
             Current = this;
         }
     }

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace CustomScale.Business.Common.SystemManage.SystemEnum
 {
     /// <summary>
@@ -42,5 +44,27 @@ namespace CustomScale.Business.Common.SystemManage.SystemEnum
     public enum AlarmEnum
     {
         None = 0
+    }
+
+    /// <summary>
+    /// 运行状态（运行按钮按状态动作）
+    /// </summary>
+    public enum RunningState
+    {
+        IDLE,
+        Ready,
+        RUNNING,
+        Pause,
+        MANUAL,
+        Error
+    }
+
+    /// <summary>
+    /// 日志类别（说明文字为日志的来源名）
+    /// </summary>
+    public enum LogTypeEnum
+    {
+        [Description("手动计量")]
+        ManualMeasuring
     }
 }
