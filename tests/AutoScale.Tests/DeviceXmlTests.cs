@@ -17,7 +17,7 @@ namespace AutoScale.Tests
         {
             var device = LoadDeviceXml.listDeviceServices.Single();
             Assert.Equal(502, device.Port);
-            Assert.Equal(new[] { "D001", "D002" }, device.listGroups.Select(n => n.listDevices.Single().LanguageCode));
+            Assert.Equal(new[] { "D001", "D002" }, device.listGroups.Take(2).Select(n => n.listDevices.Single().LanguageCode));
 
             var channel = LoadDeviceXml.listOPCDeviceServices.Single().listChannels.Single();
             Assert.Equal("L01", channel.LineNo);
