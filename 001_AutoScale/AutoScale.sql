@@ -275,18 +275,6 @@ INSERT INTO SystemConfig (ConfigName, ConfigValue) VALUES
     ('SmartMode', '0'),
     ('Drop', '1');
 
-DROP TABLE IF EXISTS FactoryConfig;
-CREATE TABLE FactoryConfig (
-    id INT AUTO_INCREMENT PRIMARY KEY,
-    ConfigName VARCHAR(50) NOT NULL,
-    ConfigValue VARCHAR(200) NOT NULL
-);
-INSERT INTO FactoryConfig (ConfigName, ConfigValue) VALUES
-    ('ZeroUpperlimit', '0.05'),
-    ('ZeroLowerlimit', '-0.05'),
-    ('ZeroStableTimes', '3'),
-    ('WeightStableTimes', '5');
-
 -- ===== Issue 8: schedule and station =====
 
 -- ===== Issue 9: device word codes =====

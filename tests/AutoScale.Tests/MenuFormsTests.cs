@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AutoScale.Common;
 using AutoScale.BLL.DAL;
 using AutoScale.Forms;
 using AutoScale.Forms.frmTemplates;
@@ -56,10 +58,18 @@ namespace AutoScale.Tests
             Assert.Equal(50m, Convert.ToDecimal(DbHelper.Scalar("SELECT Stock FROM Bucket WHERE ChannelNo = 1")));
             Assert.Equal(1L, Convert.ToInt64(DbHelper.Scalar("SELECT COUNT(*) FROM BucketStockInRecord WHERE ChannelNo = 1 AND AddWeight = 7.5")));
 
-            frm_FactoryConfig factory = new frm_FactoryConfig();
-            factory.ModifyFactoryConfig += delegate() { raised++; };
-            EditAndSave(factory, "ConfigValue", "0.08");
-            Assert.Equal("0.08", DbHelper.Scalar("SELECT ConfigValue FROM FactoryConfig WHERE ConfigName = 'ZeroUpperlimit'"));
+            string original = File.ReadAllText(XMLHelper.FilePath);
+            try
+            {
+                frm_FactoryConfig factory = new frm_FactoryConfig();
+                factory.ModifyFactoryConfig += delegate() { raised++; };
+                EditAndSave(factory, "ConfigValue", "0.08");
+                Assert.Equal("0.08", XMLHelper.GetXmlToDataTable("ManualScaleParam").Rows[0]["ZeroUpperlimit"]);
+            }
+            finally
+            {
+                File.WriteAllText(XMLHelper.FilePath, original);
+            }
 
             Assert.Equal(3, raised);
         }

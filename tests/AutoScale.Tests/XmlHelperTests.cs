@@ -5,6 +5,7 @@ using Xunit;
 
 namespace AutoScale.Tests
 {
+    [Collection("Database")] // the menu forms' test changes the same file
     public class XmlHelperTests
     {
         [Fact]

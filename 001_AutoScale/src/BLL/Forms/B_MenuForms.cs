@@ -1,4 +1,6 @@
 using System.Data;
+using System.Linq;
+using AutoScale.Common;
 using AutoScale.BLL.DAL;
 using MySqlConnector;
 
@@ -83,9 +85,21 @@ namespace AutoScale.BLL.Forms
             return DbHelper.GetTable("SELECT * FROM SystemConfig ORDER BY id");
         }
 
+        /// <summary>
+        /// 工厂参数：手工秤参数文件的 ManualScaleParam 节点（MSScaleSetting 也改这里），每个参数一行
+        /// </summary>
         public DataTable GetFactoryConfig()
         {
-            return DbHelper.GetTable("SELECT * FROM FactoryConfig ORDER BY id");
+            DataTable dt = new DataTable();
+            dt.Columns.Add("ConfigName");
+            dt.Columns.Add("ConfigValue");
+            DataTable param = XMLHelper.GetXmlToDataTable("ManualScaleParam");
+            foreach (DataColumn col in param.Columns)
+            {
+                dt.Rows.Add(col.ColumnName, param.Rows[0][col]);
+            }
+            dt.AcceptChanges();
+            return dt;
         }
 
         /// <summary>
@@ -128,21 +142,16 @@ namespace AutoScale.BLL.Forms
 
         public void UpdateSystemConfig(DataTable dt)
         {
-            UpdateConfig("SystemConfig", dt);
+            foreach (DataRow row in dt.Rows)
+            {
+                DbHelper.Execute("UPDATE SystemConfig SET ConfigValue = @ConfigValue WHERE id = @id",
+                    new MySqlParameter("@ConfigValue", row["ConfigValue"]), new MySqlParameter("@id", row["id"]));
+            }
         }
 
         public void UpdateFactoryConfig(DataTable dt)
         {
-            UpdateConfig("FactoryConfig", dt);
-        }
-
-        private void UpdateConfig(string table, DataTable dt)
-        {
-            foreach (DataRow row in dt.Rows)
-            {
-                DbHelper.Execute("UPDATE " + table + " SET ConfigValue = @ConfigValue WHERE id = @id",
-                    new MySqlParameter("@ConfigValue", row["ConfigValue"]), new MySqlParameter("@id", row["id"]));
-            }
+            XMLHelper.SaveXMLNodesValue("ManualScaleParam", dt.Rows.Cast<DataRow>().ToDictionary(r => r["ConfigName"].ToString(), r => r["ConfigValue"].ToString()));
         }
     }
 }
