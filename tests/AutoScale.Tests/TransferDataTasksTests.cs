@@ -3,7 +3,6 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AutoScale.BLL.DAL;
 using AutoScale.Forms;
@@ -121,7 +120,7 @@ namespace AutoScale.Tests
 
         private T Get<T>(string name)
         {
-            return (T)typeof(frm_TransferDataTasks).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return FormDriver.Get<T>(form, name);
         }
 
         private string[] Ids()
@@ -146,10 +145,8 @@ namespace AutoScale.Tests
         /// </summary>
         private string Transfer(string id)
         {
-            Get<DataGridView>("dgvTransferData").ClearSelection();
-            Row(id).Selected = true;
-            typeof(frm_TransferDataTasks).GetMethod("tsmiTransfer_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(form, new object[] { null, EventArgs.Empty });
+            FormDriver.Select(Get<DataGridView>("dgvTransferData"), "id", id);
+            FormDriver.Click(form, "tsmiTransfer_Click");
             return boxes.Texts.Last();
         }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AutoScale.Forms;
 using Xunit;
@@ -20,7 +19,7 @@ namespace AutoScale.Tests
             using (frm_WorkOrderFormula form = new frm_WorkOrderFormula("WO20261201"))
             {
                 form.Show();
-                DataGridView grid = (DataGridView)typeof(frm_WorkOrderFormula).GetField("dgvWoFormula", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                DataGridView grid = FormDriver.Get<DataGridView>(form, "dgvWoFormula");
                 Assert.Equal(new[] { "1 MAT001 1000.000 60 0.5 2.000", "3 MAT003 500.000 50 0.5 1.000" },
                     grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", new[] { "ChannelNo", "MaterialNo", "MaterialWeight", "Speed2", "Inching", "DropDiff" }
                         .Select(c => r.Cells[c].FormattedValue))));
