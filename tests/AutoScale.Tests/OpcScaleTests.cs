@@ -119,23 +119,25 @@ namespace AutoScale.Tests
         [Fact]
         public void DataUploadHandshakeReadsTheBucketWeights()
         {
+            // The subscriptions CustomTemplate makes for the upload handshake.
+            scale.DataUpLoadReceiveONComplete += scale.BucketWeighingRead;
+            scale.DataUpLoadBucketComplete += d => scale.GetDataUploadPLCRepuest();
             scale.DataUpLoadRequestComplete += () => scale.DataUploadPCHandShake(false);
+            scale.DataUpLoadReceiveOFFComplete += () => events.Enqueue("UploadOFF");
             SetPlc("BucketWeighing.Bucket1", 12345);
             SetPlc("BucketWeighing.Bucket3", 500);
             SetPlc("MeasuringBucketWeighing.MeasuringWeight", 2050);
             SetPlc("PLCHandShakeUpload.PLCStart", true);
             SetPlc("PLCHandShakeUpload.PLCRequest", true);
-            Wait(() => true.Equals(Plc("PCHandShakeDataUpload.PCHandShakeDataUpload")));
+            Wait(() => events.Contains("Buckets 1=123.45,2=0,3=5"));
+            Assert.Equal(true, Plc("PCHandShakeDataUpload.PCHandShakeDataUpload"));
 
-            scale.BucketWeighingRead();
-            scale.MeasuringBucketWeighingRead(2);
-            Wait(() => events.Count == 2);
-            Assert.Contains("Buckets 1=123.45,2=0,3=5", events);
-            Assert.Contains("Measuring 1=20.5", events);
-
-            scale.GetDataUploadPLCRepuest();
             SetPlc("PLCHandShakeUpload.PLCRequest", false);
-            Wait(() => false.Equals(Plc("PCHandShakeDataUpload.PCHandShakeDataUpload")));
+            Wait(() => events.Contains("UploadOFF"));
+            Assert.Equal(false, Plc("PCHandShakeDataUpload.PCHandShakeDataUpload"));
+
+            scale.MeasuringBucketWeighingRead(2);
+            Wait(() => events.Contains("Measuring 1=20.5"));
         }
 
         [Fact]

@@ -831,9 +831,10 @@ namespace CustomScale.Business.CustomScale
 
                         if (count > 0)
                         {
-                            // The SyncWrite result is not checked here. Success and failure are
-                            // reported only by OPCGroupPCHandShakeDataUpload_AsyncWriteComplete.
-                            this.OPCGroupPCHandShakeDataUpload.MainGroup.SyncWrite(count, serverHandles, values, out errors);
+                            // Asynchronous write: success and failure are reported by
+                            // OPCGroupPCHandShakeDataUpload_AsyncWriteComplete, which tells ON (the
+                            // stored transaction ID) from OFF (the stored ID + 1).
+                            this.OPCGroupPCHandShakeDataUpload.MainGroup.AsyncWrite(count, serverHandles, values, out errors, this.DeviceServicePCHandShakeDataUpload.TransactionID + (value ? 0 : 1));
                         }
                     }
                     catch (Exception error)
