@@ -181,13 +181,26 @@ namespace AutoScale.Tests
         }
 
         [Fact]
-        public void FailedPauseWriteIsRetriedWithTheSameValue()
+        public void FailedWritesAreRetriedWithTheSameValue()
         {
-            SetPlc("PCControlPause.Pause", true);
-            plc.FailWrites(Id("PCControlPause.Pause"), 1);
+            foreach (string item in new[] { "PCControlPause.Pause", "PCControlAuto_Manual.AutoManual", "PCAlarm.PCAlarm" })
+            {
+                SetPlc(item, true);
+                plc.FailWrites(Id(item), 1);
+            }
+            plc.FailWrites(Id("SystemFlag123.Flag3"), 1);
+            plc.FailWrites(Id("BarcodeCodeScanning.BarcodeScanningOK"), 1);
             scale.Pause(false);
-            Wait(() => false.Equals(Plc("PCControlPause.Pause")));
+            scale.Auto_Maunal(false);
+            scale.PCAlarmWrite(false);
+            scale.NextMeasuringFlagWrite((NextMeasuringEnum)3);
+            scale.WirteBarcodeCodeScanning(new Dictionary<string, int> { { "BarcodeScanningOK", 1 } });
+            Wait(() => false.Equals(Plc("PCControlPause.Pause")) && false.Equals(Plc("PCControlAuto_Manual.AutoManual")) && false.Equals(Plc("PCAlarm.PCAlarm"))
+                && events.Contains("NextFlag") && events.Contains("Scan"));
             Assert.True(LogHas(Log.LogType.LandaLiaScale, "PC 暂停 False 失败"));
+            Assert.Equal(new[] { false, false, false, true, false, false, false, false, true }, Enumerable.Range(0, 9).Select(i => (bool)Plc("SystemFlag123.Flag" + i)));
+            Assert.Equal(1, Plc("BarcodeCodeScanning.BarcodeScanningOK"));
+            Assert.Equal(0, Plc("BarcodeCodeScanning.BucketNo"));
         }
 
         [Fact]

@@ -43,9 +43,6 @@ namespace CustomScale.Business.CustomScale
                         // The flag is cleared before the write is issued so that calls arriving
                         // meanwhile are turned away by the check above.
                         isAuto_Manual = false;
-                        // The transaction ID is bumped before the write so the completion callback
-                        // can tell whether it belongs to the latest request.
-                        DeviceServiceAuto_Manual.TransactionID++;
                         System.Array Errors;
                         object[] ItemValues = new object[DeviceServiceAuto_Manual.listTags.Count];
 
@@ -60,7 +57,7 @@ namespace CustomScale.Business.CustomScale
                             ItemValues[i] = value;
                         }
 
-                        OPCGroupAuto_Manual.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceAuto_Manual.TransactionID, out System.Array subItemOrBlankStrings);
+                        OPCGroupAuto_Manual.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceAuto_Manual.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
                     });
                     run.Start();
                 }
@@ -104,9 +101,8 @@ namespace CustomScale.Business.CustomScale
                     }
                     else
                     {
-                        // A matching transaction ID retries with true, and any other ID retries
-                        // with false. The value actually written before is not consulted, and each
-                        // retry issues a new write with a new transaction ID.
+                        // The base transaction ID means true was written and base + 1 false, so
+                        // the retry writes the same value again.
                         if (TransactionID == DeviceServiceAuto_Manual.TransactionID)
                         {
                             arrLog = new ArrayList();
@@ -193,10 +189,6 @@ namespace CustomScale.Business.CustomScale
                     {
                         isPCAlarm = false;
 
-                        // The bumped ID is what the completion handler compares against to choose
-                        // the True or False log text and retry value.
-                        DeviceServicePCAlarm.TransactionID++;
-
                         System.Array Errors;
                         object[] ItemValues = new object[DeviceServicePCAlarm.listTags.Count];
 
@@ -209,7 +201,7 @@ namespace CustomScale.Business.CustomScale
                             ItemValues[i] = value;
                         }
 
-                        OPCGroupPCAlarm.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServicePCAlarm.TransactionID, out System.Array subItemOrBlankStrings);
+                        OPCGroupPCAlarm.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServicePCAlarm.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
                     });
                     run.Start();
                 }
@@ -237,8 +229,7 @@ namespace CustomScale.Business.CustomScale
 
                     if (intValue.Where(b => b != 0).Count() == 0)
                     {
-                        // The True/False wording depends only on whether this callback carries the
-                        // current transaction ID, not on the value that was written.
+                        // The base transaction ID means true was written and base + 1 false.
                         if (TransactionID == DeviceServicePCAlarm.TransactionID)
                         {
                             arrLog = new ArrayList();
@@ -254,8 +245,7 @@ namespace CustomScale.Business.CustomScale
                     }
                     else
                     {
-                        // On failure it rewrites true when the ID matches and false otherwise,
-                        // each through a fresh PCAlarmWrite call.
+                        // On failure the same value is written again through a fresh PCAlarmWrite call.
                         if (TransactionID == DeviceServicePCAlarm.TransactionID)
                         {
                             arrLog = new ArrayList();
@@ -896,8 +886,6 @@ namespace CustomScale.Business.CustomScale
                         try
                         {
                             isNextMeasuringFlag = false;
-
-                            DeviceServiceNextMeasuringFlag.TransactionID++;
                             object[] ItemValues = new object[DeviceServiceNextMeasuringFlag.listTags.Count];
 
                             // This is a fixed twelve-entry template with index 8 always true.
@@ -942,7 +930,7 @@ namespace CustomScale.Business.CustomScale
 
                             System.Array TagNames = listGroupTagsFullName.ToArray();
 
-                            OPCGroupNextMeasuringFlag.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceNextMeasuringFlag.TransactionID, out System.Array subItemOrBlankStrings);
+                            OPCGroupNextMeasuringFlag.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceNextMeasuringFlag.TransactionID + (int)MeasuringFlag, out System.Array subItemOrBlankStrings);
                         }
                         catch (System.Exception ex)
                         {

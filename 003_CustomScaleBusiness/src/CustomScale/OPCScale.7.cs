@@ -275,8 +275,12 @@ namespace CustomScale.Business.CustomScale
                             Dictionary<string, int> dicValue = new Dictionary<string, int>();
                             dicValue.Add("BarcodeScanningOK", 1);
                             // This recovers the bucket number from the transaction ID by reversing
-                            // base + 10 + bucket, so the retry writes the same bucket again.
-                            dicValue.Add("BucketNo", TransactionID - 10 - DeviceServiceBarcodeCodeScanning.TransactionID);
+                            // base + 10 + bucket, so the retry writes the same bucket again; a start
+                            // of scan (the base ID) carries no bucket.
+                            if (TransactionID > DeviceServiceBarcodeCodeScanning.TransactionID + 10)
+                            {
+                                dicValue.Add("BucketNo", TransactionID - 10 - DeviceServiceBarcodeCodeScanning.TransactionID);
+                            }
                             WirteBarcodeCodeScanning(dicValue);
                         }
                     }
