@@ -131,6 +131,7 @@ namespace AutoScale.Tests
             B_MainForm.RefreshWorkOrder += count;
             try
             {
+                DbHelper.Execute("INSERT INTO WorkOrder (WorkOrderNo, FormulaGuid, Batch, FinishBatch, OrderState, SortID) VALUES ('WO20261201', '6f1c2a10-0000-4000-8000-000000000001', 1, 1, 2, 0)");
                 // as ManualScalePC01.CheckSwitchWO does
                 B_WorkOrder bll = new B_WorkOrder();
                 DataRow next = bll.GetSwitchWorkOrder(station.CurrentWorkOrder.BucketNo).Rows[0];
@@ -140,6 +141,7 @@ namespace AutoScale.Tests
                 Assert.Equal(new[] { 1, 0, 0 }, Schedule().Select(r => Convert.ToInt32(r["OrderState"])));
                 Assert.Equal("WO20261202", station.CurrentWorkOrder.WorkOrderNo);
                 Assert.Equal(1, refreshed);
+                Assert.Equal(1, Convert.ToInt32(DbHelper.Scalar("SELECT COUNT(*) FROM WorkOrder WHERE WorkOrderNo = 'WO20261201' AND OrderState = 2")));
             }
             finally
             {

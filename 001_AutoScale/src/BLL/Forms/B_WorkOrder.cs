@@ -152,7 +152,7 @@ namespace AutoScale.BLL.Forms
             {
                 using (MySqlCommand cmd = new MySqlCommand(@"UPDATE WorkOrder n JOIN WorkOrder c ON c.WorkOrderNo = @WO AND c.OrderState = 1
                     SET n.SortID = c.SortID, n.OrderState = 1 WHERE n.id = @id;
-                    UPDATE WorkOrder SET SortID = @oldSortId, OrderState = 0 WHERE WorkOrderNo = @WO AND id <> @id", conn, tran))
+                    UPDATE WorkOrder SET SortID = @oldSortId, OrderState = 0 WHERE WorkOrderNo = @WO AND OrderState = 1 AND id <> @id", conn, tran))
                 {
                     cmd.Parameters.AddWithValue("@WO", WO);
                     cmd.Parameters.AddWithValue("@id", id);
