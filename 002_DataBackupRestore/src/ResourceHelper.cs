@@ -16,11 +16,9 @@ namespace DataBackupRestore
         public static Assembly assembly;
         public static void InitResourcePath(string language, string proName, Assembly ass)
         {
-            // Builds the culture from the language given and pins both CurrentCulture and
-            // CurrentUICulture to it, so lookups use one culture.
+            // The language given selects the culture the resource lookups use; the thread's own
+            // cultures stay as they are.
             cultureInfo = new CultureInfo(language);
-            Thread.CurrentThread.CurrentCulture = cultureInfo;
-            Thread.CurrentThread.CurrentUICulture = cultureInfo;
 
             assembly = ass;
             productName = proName;

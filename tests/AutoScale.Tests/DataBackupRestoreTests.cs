@@ -14,7 +14,6 @@ namespace AutoScale.Tests
     [Collection("Database")]
     public class DataBackupRestoreTests : IDisposable
     {
-        // The form pins the thread culture to its language; put it back for the other tests.
         private readonly CultureInfo culture = Thread.CurrentThread.CurrentCulture;
         private readonly CultureInfo uiCulture = Thread.CurrentThread.CurrentUICulture;
         private readonly string file = Path.Combine(Path.GetTempPath(), "AutoScaleBackupTest.xml");
@@ -26,8 +25,6 @@ namespace AutoScale.Tests
 
         public void Dispose()
         {
-            Thread.CurrentThread.CurrentCulture = culture;
-            Thread.CurrentThread.CurrentUICulture = uiCulture;
             File.Delete(file);
         }
 
@@ -103,6 +100,9 @@ namespace AutoScale.Tests
                     Assert.Equal(c[2], form.Controls["btnBackup"].Text);
                 }
             }
+            // The language selects the form's resources only: the thread keeps its cultures.
+            Assert.Equal(culture, Thread.CurrentThread.CurrentCulture);
+            Assert.Equal(uiCulture, Thread.CurrentThread.CurrentUICulture);
         }
     }
 }
