@@ -147,7 +147,7 @@ INSERT INTO WeighingRecord (WorkOrderNo, Batch, ChannelNo, MaterialNo, SetWeight
     ('WO20261201', 2, 1, 'MAT001', 1000.0000, 1007.0000, 1, 1),
     ('WO20261201', 2, 3, 'MAT003', 500.0000, 500.4000, 0, 0);
 
--- ===== Issue 3: formulas, recheck parameters and records =====
+-- ===== Recheck parameters and records =====
 
 -- Recheck parameters: at most one per formula; IsRecheck marks the formulas being rechecked.
 DROP TABLE IF EXISTS FormulaRecheckParam;
@@ -174,11 +174,11 @@ CREATE TABLE FormulaRecheckRecord (
     CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
 );
 INSERT INTO FormulaRecheckRecord (FormulaGuid, Tolerance, BatchBarcode, CompleteBatch, BatchWeight, WeighingValue, CreateTime) VALUES
-    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-001', 1, 1.501, 1.498, NOW() - INTERVAL 1 HOUR),
-    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-002', 2, 1.507, 1.509, NOW() - INTERVAL 30 MINUTE),
+    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-001', 1, 1.501, 1.498, CURDATE() + INTERVAL 1 MINUTE),
+    ('6f1c2a10-0000-4000-8000-000000000001', 0.015, 'WO20261201-002', 2, 1.507, 1.509, CURDATE() + INTERVAL 2 MINUTE),
     ('6f1c2a10-0000-4000-8000-000000000002', 0.020, 'WO20261125-001', 1, 2.003, 2.001, NOW() - INTERVAL 10 DAY);
 
--- ===== Issue 4: MES upload queue, work orders and their formula lines =====
+-- ===== MES upload queue =====
 
 -- MES upload queue: one row per upload. TaskCode is the kind (WorkOrderAdd, WorkOrderUpt,
 -- WeighingRecordAdd), Parameter1 the data sent to the MES as stored. A task the MES has taken is
@@ -201,7 +201,7 @@ CREATE TABLE UploadTasks (
     CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
 );
 INSERT INTO UploadTasks (TaskCode, Parameter1, Notes, IsFinished, FinishTime) VALUES
-    ('WorkOrderAdd', '{"WorkOrderNo":"WO20261130","FormulaCode":"F001","Batch":4}', '', 1, NOW()),
+    ('WorkOrderAdd', '{"WorkOrderNo":"WO20261130","FormulaCode":"F001","Batch":4}', '', 1, CURDATE() + INTERVAL 1 MINUTE),
     ('WorkOrderAdd', '{"WorkOrderNo":"WO20261202","FormulaCode":"F002","Batch":3}', '', 0, NULL),
     ('WorkOrderAdd', '{"WorkOrderNo":"WO20261203","FormulaCode":"F103","Batch":2}', '', 0, NULL),
     ('WorkOrderUpt', '{"WorkOrderNo":"WO20261201","OrderState":1,"FinishBatch":2}', '', 0, NULL),
@@ -209,7 +209,7 @@ INSERT INTO UploadTasks (TaskCode, Parameter1, Notes, IsFinished, FinishTime) VA
     ('WorkOrderUpt', '{"WorkOrderNo":"WO20261202","OrderState":', '', 0, NULL),
     ('PrintLabel', '{"Barcode":"WO20261201-02"}', '', 0, NULL);
 
--- ===== Issue 6: the tables of the menu forms =====
+-- ===== The tables of the menu forms =====
 
 -- Bucket stock adjustments (frm_BucketStockAdjust writes, frm_Rpt_BucketStockAdjust shows).
 DROP TABLE IF EXISTS BucketStockAdjust;
@@ -275,9 +275,7 @@ INSERT INTO SystemConfig (ConfigName, ConfigValue) VALUES
     ('SmartMode', '0'),
     ('Drop', '1');
 
--- ===== Issue 8: schedule and station =====
-
--- ===== Issue 9: device word codes =====
+-- ===== Device word codes =====
 
 -- Device word codes: the text of each code in each language (devices in DeviceSettingsTest.xml name
 -- their code in LanguageCode), and the groups of controls that show them (LoadDeviceXml).

@@ -735,9 +735,8 @@ namespace AutoScale
                         frm_MFG_InterfaceLog.ShowDialog();
                         break;
                     case "M045":
-                        // The backup form takes the language from Common.Mtd.Language, not from
-                        // UserAuthorityManagementWinform.Common.Mtd.Language, which is the value the language menu
-                        // items set.
+                        // The backup form takes the language from Common.Mtd.Language, the value the
+                        // language menu items set.
                         DataBackupRestore.PCDataBackRestore frm_DBBackup = new DataBackupRestore.PCDataBackRestore(Common.Mtd.Language);
                         frm_DBBackup.ShowDialog();
                         break;

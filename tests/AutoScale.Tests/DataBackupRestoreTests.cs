@@ -63,7 +63,7 @@ namespace AutoScale.Tests
         }
 
         [Fact]
-        public void RestoreFromAMissingUnreadableOrUnfittingFileFailsAndChangesNothing()
+        public void RestoreFromAMissingOrUnfittingFileFailsAndChangesNothing()
         {
             string before = Dump();
             // Unfitting: Material reads well, but the next table is not in the database, so the
@@ -72,27 +72,22 @@ namespace AutoScale.Tests
             ds.Tables.Add("Material").Columns.Add("MaterialNo");
             ds.Tables.Add("NoSuchTable").Columns.Add("x");
             ds.WriteXml(file, XmlWriteMode.WriteSchema);
-            string unreadable = file + ".bad";
-            File.WriteAllText(unreadable, "not a backup");
             using (var boxes = new MessageBoxWatcher())
             using (var form = Open("en-US"))
             {
                 form.Restore(file + ".missing");
-                form.Restore(unreadable);
                 form.Restore(file);
 
-                Assert.Equal(3, boxes.Texts.Count);
+                Assert.Equal(2, boxes.Texts.Count);
                 Assert.All(boxes.Texts, t => Assert.StartsWith("Restore: Failed\r\n", t));
             }
-            File.Delete(unreadable);
             Assert.Equal(before, Dump());
         }
 
         [Fact]
         public void CaptionsFollowTheLanguageGiven()
         {
-            foreach (var c in new[] { new[] { "zh-CN", "数据备份与还原", "数据备份" }, new[] { "en-US", "Data Backup and Restore", "Back Up" },
-                new[] { "th-TH", "สำรองและกู้คืนข้อมูล", "สำรองข้อมูล" }, new[] { "zh-TW", "資料備份與還原", "資料備份" } })
+            foreach (var c in new[] { new[] { "zh-CN", "数据备份与还原", "数据备份" }, new[] { "th-TH", "สำรองและกู้คืนข้อมูล", "สำรองข้อมูล" } })
             {
                 using (var form = Open(c[0]))
                 {

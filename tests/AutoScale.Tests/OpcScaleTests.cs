@@ -28,11 +28,13 @@ namespace AutoScale.Tests
         private readonly OPCDeviceService.Server server;
         private readonly OPCScale scale;
         private readonly ConcurrentQueue<string> events = new ConcurrentQueue<string>();
+        private readonly Dictionary<Log.LogType, string> logFile;
         private readonly Dictionary<Log.LogType, long> logStart;
 
         public OpcScaleTests()
         {
-            logStart = Enum.GetValues(typeof(Log.LogType)).Cast<Log.LogType>().ToDictionary(n => n, n => File.Exists(Log.GetIns().GetLogFile(n)) ? new FileInfo(Log.GetIns().GetLogFile(n)).Length : 0);
+            logFile = Enum.GetValues(typeof(Log.LogType)).Cast<Log.LogType>().ToDictionary(n => n, n => Log.GetIns().GetLogFile(n));
+            logStart = logFile.ToDictionary(n => n.Key, n => File.Exists(n.Value) ? new FileInfo(n.Value).Length : 0);
             Server setting = LoadDeviceXml.listOPCDeviceServices[0];
             channel = setting.listChannels[0];
             plc = OPCMemoryServer.Get(setting.ServerName);
@@ -322,7 +324,7 @@ namespace AutoScale.Tests
 
         private bool LogHas(Log.LogType type, string text)
         {
-            string file = Log.GetIns().GetLogFile(type);
+            string file = logFile[type];
             if (!File.Exists(file))
             {
                 return false;

@@ -60,6 +60,7 @@ namespace AutoScale.Tests
         public void ResentTaskReachesTheMesAndShowsFinished(string id, string code)
         {
             string data = Task(id)["Parameter1"].ToString();
+            string logFile = global::Common.Log.GetIns().GetLogFile(global::Common.Log.LogType.INFORM_MES);
             WithForm(() =>
             {
                 Assert.Equal("执行成功", Transfer(id));
@@ -70,7 +71,7 @@ namespace AutoScale.Tests
                 Assert.Equal(true, row.Cells["IsFinished"].Value);
                 Assert.NotEqual("", row.Cells["FinishTime"].FormattedValue);
             });
-            string log = File.ReadAllText(global::Common.Log.GetIns().GetLogFile(global::Common.Log.LogType.INFORM_MES));
+            string log = File.ReadAllText(logFile);
             Assert.Contains("TaskID-" + id + "，TaskCode-" + code + "，上传数据队列，执行成功", log);
         }
 

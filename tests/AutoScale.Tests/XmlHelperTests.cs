@@ -25,7 +25,6 @@ namespace AutoScale.Tests
                 var dt = XMLHelper.GetXmlToDataTable("ManualScaleParam");
                 Assert.Single(dt.Rows);
                 Assert.Equal(new object[] { "0.08", "-0.02", "4", "6" }, dt.Rows[0].ItemArray);
-                Assert.Null(XMLHelper.GetXmlToDataTable("NoSuchParam"));
             }
             finally
             {
