@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace DataBackupRestore
