@@ -164,7 +164,7 @@ namespace AutoScale
                                 // int.Parse throws on an empty or non-numeric OrderState. The
                                 // exception is raised inside the dispatcher call on the worker
                                 // thread, not inside this method's try, so the MessageBox below
-                                // never sees it.
+                                // never sees it; the worker's completion logs it.
                                 sch.MaterialMeteringState = int.Parse(row["OrderState"].ToString());
                                 this.MWS1.ListScheduleDetails.Add(sch);
 
@@ -173,6 +173,11 @@ namespace AutoScale
                         }));
                     }
                     );
+                // A failed query or row ends the worker with an error, which goes to the error log.
+                bw.RunWorkerCompleted += delegate(object send, RunWorkerCompletedEventArgs args)
+                {
+                    if (args.Error != null) Common.Log.GetIns().WriteErrorLog(args.Error);
+                };
                 bw.RunWorkerAsync();
             }
             catch (Exception e)

@@ -13,10 +13,16 @@ namespace AutoScale.Forms
     public partial class frm_FormulaRecheckRecord : FrmTemp1
     {
         /// <summary>
-        /// Holds the result of the last query; it is written on a worker thread and then bound to
-        /// the grid on the UI thread.
+        /// Holds the result of the last query started; it is set and bound to the grid on the UI
+        /// thread.
         /// </summary>
         private DataTable dtFormulaRecheckRecord;
+
+        /// <summary>
+        /// Number of the last query started; the result of an earlier query that ends later is not
+        /// bound.
+        /// </summary>
+        private int queryCount;
 
         private B_FormulaRecheck bFormulaRecheck = new B_FormulaRecheck();
         public frm_FormulaRecheckRecord()
@@ -67,14 +73,16 @@ namespace AutoScale.Forms
                 // Re-enabled only inside the UI callback below. If the task throws, the button
                 // stays disabled.
                 btnQuery.Enabled = false;
+                int queryNo = ++queryCount;
                 #region 查询
                 var query = new Task(() =>
                 {
+                    DataTable dt = null;
                     // The data load runs inside the waiting box. The grid update below waits until
                     // that constructor returns.
                     frmWaitingBox f = new frmWaitingBox(delegate
                     {
-                        dtFormulaRecheckRecord = bFormulaRecheck.GetFormulaRecheckRecord(txtFormulaCode.Text.Trim(),
+                        dt = bFormulaRecheck.GetFormulaRecheckRecord(txtFormulaCode.Text.Trim(),
                             txtCompleteBarcode.Text.Trim(), dtpFrom.Value, dtpTo.Value);
                     });
 
@@ -82,6 +90,7 @@ namespace AutoScale.Forms
                     // marshalled through Invoke.
                     dgvFormulaRecheckRecord.Invoke(new Action(delegate
                     {
+                        if (queryNo == queryCount) dtFormulaRecheckRecord = dt;
                         dgvFormulaRecheckRecord.AutoGenerateColumns = false;
                         dgvFormulaRecheckRecord.DataSource = dtFormulaRecheckRecord;
 

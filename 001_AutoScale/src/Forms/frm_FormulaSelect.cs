@@ -60,9 +60,8 @@ namespace AutoScale.Forms
 
                 FormulaRecheckModel model = new FormulaRecheckModel();
                 model.FormulaGuid = dgvFormula.SelectedRows[0].Cells["FGUID"].Value.ToString();
-                // An empty cell gives DBNull, not null, so that case still goes through
-                // Convert.ToDecimal.
-                model.Tolerance = dgvFormula.SelectedRows[0].Cells["Tolerance"].Value != null ? Convert.ToDecimal(dgvFormula.SelectedRows[0].Cells["Tolerance"].Value) : 0;
+                // An empty cell gives DBNull, which takes a tolerance of 0.
+                model.Tolerance = dgvFormula.SelectedRows[0].Cells["Tolerance"].Value != DBNull.Value ? Convert.ToDecimal(dgvFormula.SelectedRows[0].Cells["Tolerance"].Value) : 0;
                 string FormulaCode = dgvFormula.SelectedRows[0].Cells["FormulaCode"].Value.ToString();
 
                 DataTable dt = bFormulaRecheck.GetFormulaRecheckParams(model.FormulaGuid);
