@@ -71,14 +71,14 @@ namespace DataBackupRestore
 
             foreach (Control item in con.Controls)
             {
-                // Column headers are overwritten even when the resource is missing, so they become
-                // empty; this runs once per child of the grid.
+                // A column header without a resource keeps its designer text; this runs once per
+                // child of the grid.
                 if (con.GetType() == typeof(DataGridView))
                 {
                     foreach (DataGridViewColumn itm in ((DataGridView)con).Columns)
                     {
                         str = GetLocalResourceObject(formName, itm.Name, true);
-                        itm.HeaderText = str;
+                        if (!string.IsNullOrEmpty(str)) { itm.HeaderText = str; }
                     }
                 }
                 TraversalControl(formName, item);

@@ -99,5 +99,19 @@ namespace AutoScale.Tests
             Assert.Equal(culture, Thread.CurrentThread.CurrentCulture);
             Assert.Equal(uiCulture, Thread.CurrentThread.CurrentUICulture);
         }
+
+        [Fact]
+        public void GridHeaderWithoutResourceKeepsItsText()
+        {
+            using (Open("en-US"))
+            using (var form = new Form { Name = "PCDataBackRestore" })
+            {
+                var grid = new DataGridView();
+                grid.Columns.Add("colTable", "Table");
+                form.Controls.Add(grid);
+                ResourceHelper.ShowFormResource(form);
+                Assert.Equal("Table", grid.Columns[0].HeaderText);
+            }
+        }
     }
 }
