@@ -83,6 +83,8 @@ namespace AutoScale.Tests
             formulaArea.DataChange += (int t, int n, ref Array h, ref Array v, ref Array q, ref Array s) => received.Enqueue((float[])v.GetValue(1));
             formulaArea.IsSubscribed = true;
             StartFormulaDownload(1, 12.5f);
+            // A second write asked for while the first runs is refused.
+            scale.SaveParameterComplete += n => scale.FormulaWrite(new List<FormulaDetailModel> { Bucket(1, 12.5f) }, 0);
 
             SetPlc("PLCHandShakeFormula.PLCStart", true);
             SetPlc("PLCHandShakeFormula.PLCRequest", true);
@@ -241,6 +243,8 @@ namespace AutoScale.Tests
             Assert.Equal(5, Plc("BarcodeCodeScanning.BucketNo"));
             Assert.Equal(1, Plc("BarcodeCodeScanning.BarcodeScanningOK"));
 
+            // The bucket reset fails once and is retried as a bucket reset.
+            plc.FailWrites(Id("BarcodeCodeScanning.BucketNo"), 1);
             scale.WirteBarcodeCodeScanning(new Dictionary<string, int> { { "BarcodeScanningOK", 1 }, { "BucketNo", 0 } });
             Wait(() => events.Contains("ScanResetBucket"));
             scale.WirteBarcodeCodeScanning(new Dictionary<string, int> { { "BarcodeScanningOK", 0 } });
@@ -262,6 +266,9 @@ namespace AutoScale.Tests
         [Fact]
         public void ManualMeasuringSignalWriteReportsItsValueAndIsRetriedOnFailure()
         {
+            // A signal without an item writes nothing and leaves the next write free.
+            scale.ManualMeasuringSignalWrite(true, (ManualMeasuringSignal)0);
+            Thread.Sleep(200);
             scale.ManualMeasuringSignalWrite(true, ManualMeasuringSignal.StartTheManualMeasurement);
             Wait(() => events.Contains("Manual StartTheManualMeasurement True"));
             Assert.Equal(true, Plc("ManualMeasuringSignal.StartTheManualMeasurement"));

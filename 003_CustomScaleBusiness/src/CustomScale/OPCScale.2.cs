@@ -22,7 +22,9 @@ namespace CustomScale.Business.CustomScale
     {
         #region 参数声明
 
-        ArrayList arrLog = new ArrayList();
+        // One log list per thread, since callbacks, workers and tasks log at the same time.
+        [ThreadStatic]
+        static ArrayList arrLog;
 
         private bool isFormulaPCHandshake = true;
         private bool isFormulaWrite = true;
@@ -146,8 +148,7 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                // arrLog is a shared field that is replaced on each log call. Callbacks running on
-                // several threads can overwrite each other's entries.
+                // arrLog is replaced on each log call; each thread has its own.
                 arrLog = new ArrayList();
                 arrLog.Add("PLC 配方下载点位同时ON");
                 Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.Scan, DeviceServiceChannel.Name);
@@ -175,9 +176,8 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                // Re-entry guard, the same as for the formula write. The worker's finally block
-                // always sets this flag back to true. The catch block sets it to false just before
-                // that, so the false never lasts.
+                // Re-entry guard, the same as for the formula write: the flag is false from here
+                // until the worker's finally block sets it back to true.
                 if (!this.isFormulaPCHandshake)
                 {
                     arrLog = new ArrayList();
@@ -186,6 +186,7 @@ namespace CustomScale.Business.CustomScale
 
                     return;
                 }
+                this.isFormulaPCHandshake = false;
 
                 // Disposing the BackgroundWorker at the end of the using block does not stop
                 // DoWork, which was already queued by RunWorkerAsync.
@@ -489,9 +490,8 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                // Re-entry guard. A call is dropped while a write is in flight. Note that nothing
-                // in the code shown ever sets this flag to false, so the guard only blocks if some
-                // other code sets it.
+                // Re-entry guard. A call is dropped while a write is in flight: the flag is false
+                // from the start of the write task until it ends.
                 if (!this.isFormulaWrite)
                 {
                     arrLog = new ArrayList();
@@ -511,6 +511,7 @@ namespace CustomScale.Business.CustomScale
 
                     return;
                 }
+                this.isFormulaWrite = false;
 
                 Task task = new Task(delegate()
                 {
@@ -671,9 +672,9 @@ namespace CustomScale.Business.CustomScale
                     }
                     finally
                     {
-                        // The busy flag is cleared on every exit, including the early return and
-                        // the break after a retry. That means the retry task's guard can find the
-                        // flag in either state.
+                        // The busy flag is set back to true on every exit, including the early
+                        // return and the break after a retry, so after a retry it is true while
+                        // the retry task still runs.
                         this.isFormulaWrite = true;
                     }
                 });
@@ -801,7 +802,8 @@ namespace CustomScale.Business.CustomScale
         {
             try
             {
-                // Re-entry guard. The task's finally block always sets this flag back to true.
+                // Re-entry guard: the flag is false from here until the task's finally block sets
+                // it back to true.
                 if (!this.isDataUploadPCHandShake)
                 {
                     arrLog = new ArrayList();
@@ -810,6 +812,7 @@ namespace CustomScale.Business.CustomScale
 
                     return;
                 }
+                this.isDataUploadPCHandShake = false;
 
                 Task task = new Task(delegate()
                 {

@@ -86,6 +86,7 @@ namespace CustomScale.Business.CustomScale
                 // The read is issued on a thread-pool task, so the caller never blocks on the OPC
                 // call. Exceptions inside the task are caught there, because the outer catch
                 // cannot see them.
+                isBucketWeighingRead = false;
                 Task t = new Task(() =>
                 {
                     try
@@ -99,7 +100,6 @@ namespace CustomScale.Business.CustomScale
                             ServerHandles[i] = OPCGroupBucketWeighing.DeviceItem[i].ServerHandle;
                         }
                         //异步读取
-                        isBucketWeighingRead = false;
                         OPCGroupBucketWeighing.AsyncRead(ServerHandles, DeviceServiceBucketWeighing.TransactionID);
                     }
                     catch (Exception ex)
@@ -732,11 +732,20 @@ namespace CustomScale.Business.CustomScale
                     return;
                 }
                 // As with the read above, exceptions thrown inside this task are not seen by the
-                // outer catch, so they neither raise isPause nor get logged here.
+                // outer catch, so they are caught there, raise isPause and are logged.
+                isPause = false;
                 Task t = new Task(() =>
                 {
-                    //写入暂停值（False 用基准事务号+1，回调据此区分）
-                    OPCGroupPause.AsyncWrite(new Dictionary<int, object>() { { OPCGroupPause.DeviceItem[0].ServerHandle, value } }, DeviceServicePause.TransactionID + (value ? 0 : 1));
+                    try
+                    {
+                        //写入暂停值（False 用基准事务号+1，回调据此区分）
+                        OPCGroupPause.AsyncWrite(new Dictionary<int, object>() { { OPCGroupPause.DeviceItem[0].ServerHandle, value } }, DeviceServicePause.TransactionID + (value ? 0 : 1));
+                    }
+                    catch (Exception ex)
+                    {
+                        isPause = true;
+                        Common.Log.GetIns().WriteErrorLog(ex, Common.Log.LogType.Error);
+                    }
                 });
                 t.Start();
             }

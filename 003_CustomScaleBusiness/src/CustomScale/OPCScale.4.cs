@@ -20,7 +20,7 @@ namespace CustomScale.Business.CustomScale
         #region 自动/手动
         /// <summary>
         /// Writes the same bool to every tag of the auto/manual group in one asynchronous OPC
-        /// write. Only the completion handler, or the catch below, sets the busy flag back to true.
+        /// write. Only the completion handler, or a catch below, sets the busy flag back to true.
         /// </summary>
         public void Auto_Maunal(bool value)
         {
@@ -38,26 +38,36 @@ namespace CustomScale.Business.CustomScale
                 }
                 else
                 {
+                    // The flag is cleared before the write is started so that calls arriving
+                    // meanwhile are turned away by the check above.
+                    isAuto_Manual = false;
                     Task run = new Task(() =>
                     {
-                        // The flag is cleared before the write is issued so that calls arriving
-                        // meanwhile are turned away by the check above.
-                        isAuto_Manual = false;
-                        System.Array Errors;
-                        object[] ItemValues = new object[DeviceServiceAuto_Manual.listTags.Count];
-
-                        // Tag names are passed in the same order as listTags, and ItemValues is
-                        // filled in that same order, so the two arrays line up index by index.
-                        List<string> listGroupTagsFullName = DeviceServiceAuto_Manual.listTags.Select(n => n.Del_ChannelNameForGroupName()).ToList();
-
-                        System.Array TagNames = listGroupTagsFullName.ToArray();
-
-                        for (int i = 0; i < DeviceServiceAuto_Manual.listTags.Count; i++)
+                        try
                         {
-                            ItemValues[i] = value;
-                        }
+                            System.Array Errors;
+                            object[] ItemValues = new object[DeviceServiceAuto_Manual.listTags.Count];
 
-                        OPCGroupAuto_Manual.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceAuto_Manual.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
+                            // Tag names are passed in the same order as listTags, and ItemValues is
+                            // filled in that same order, so the two arrays line up index by index.
+                            List<string> listGroupTagsFullName = DeviceServiceAuto_Manual.listTags.Select(n => n.Del_ChannelNameForGroupName()).ToList();
+
+                            System.Array TagNames = listGroupTagsFullName.ToArray();
+
+                            for (int i = 0; i < DeviceServiceAuto_Manual.listTags.Count; i++)
+                            {
+                                ItemValues[i] = value;
+                            }
+
+                            OPCGroupAuto_Manual.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServiceAuto_Manual.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
+                        }
+                        catch (System.Exception ex)
+                        {
+                            // A write that fails to start gets no completion, so the flag is set
+                            // back here.
+                            isAuto_Manual = true;
+                            Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+                        }
                     });
                     run.Start();
                 }
@@ -185,23 +195,30 @@ namespace CustomScale.Business.CustomScale
                 }
                 else
                 {
+                    isPCAlarm = false;
                     Task run = new Task(() =>
                     {
-                        isPCAlarm = false;
-
-                        System.Array Errors;
-                        object[] ItemValues = new object[DeviceServicePCAlarm.listTags.Count];
-
-                        List<string> listGroupTagsFullName = DeviceServicePCAlarm.listTags.Select(n => n.Del_ChannelNameForGroupName()).ToList();
-
-                        System.Array TagNames = listGroupTagsFullName.ToArray();
-
-                        for (int i = 0; i < DeviceServicePCAlarm.listTags.Count; i++)
+                        try
                         {
-                            ItemValues[i] = value;
-                        }
+                            System.Array Errors;
+                            object[] ItemValues = new object[DeviceServicePCAlarm.listTags.Count];
 
-                        OPCGroupPCAlarm.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServicePCAlarm.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
+                            List<string> listGroupTagsFullName = DeviceServicePCAlarm.listTags.Select(n => n.Del_ChannelNameForGroupName()).ToList();
+
+                            System.Array TagNames = listGroupTagsFullName.ToArray();
+
+                            for (int i = 0; i < DeviceServicePCAlarm.listTags.Count; i++)
+                            {
+                                ItemValues[i] = value;
+                            }
+
+                            OPCGroupPCAlarm.AsyncWrite(TagNames.Length, ref TagNames, ref ItemValues, out Errors, DeviceServicePCAlarm.TransactionID + (value ? 0 : 1), out System.Array subItemOrBlankStrings);
+                        }
+                        catch (System.Exception ex)
+                        {
+                            isPCAlarm = true;
+                            Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+                        }
                     });
                     run.Start();
                 }
@@ -879,13 +896,13 @@ namespace CustomScale.Business.CustomScale
                     return;
                 }
 
+                isNextMeasuringFlag = false;
                 using (BackgroundWorker bacWorker = new BackgroundWorker())
                 {
                     bacWorker.DoWork += (send, args) =>
                     {
                         try
                         {
-                            isNextMeasuringFlag = false;
                             object[] ItemValues = new object[DeviceServiceNextMeasuringFlag.listTags.Count];
 
                             // This is a fixed twelve-entry template with index 8 always true.

@@ -123,14 +123,14 @@ namespace CustomScale.Business.CustomScale
                     return;
                 }
                 // The write is done on a task so the caller does not wait on the OPC call. The
-                // gate is closed inside the task, not before it starts.
+                // gate is closed before the task starts and stays closed until the completion
+                // handler, the task when it writes nothing, or one of the exception handlers sets
+                // it back to true.
+                isManualMeasuringSignal = false;
                 System.Threading.Tasks.Task task = new System.Threading.Tasks.Task(() =>
                 {
                     try
                     {
-                        // From here the gate stays closed until the completion handler or one of
-                        // the exception handlers sets it back to true.
-                        isManualMeasuringSignal = false;
                         var dic = new Dictionary<int, object>();
                         foreach (OPCDeviceService.Device.Item item in OPCGroupManualMeasuringSignal.DeviceItem)
                         {
@@ -146,7 +146,7 @@ namespace CustomScale.Business.CustomScale
                             }
                         }
                         // If no item matches, or the group is not subscribed, nothing is written
-                        // and no completion event follows.
+                        // and no completion event follows, so the gate is opened again here.
                         if (dic.Count > 0 && DeviceServiceManualMeasuringSignal.IsSubscribed)
                         {
                             arrLog = new ArrayList();
@@ -158,6 +158,7 @@ namespace CustomScale.Business.CustomScale
                         }
                         else
                         {
+                            isManualMeasuringSignal = true;
                         }
                     }
                     catch (Exception ex)

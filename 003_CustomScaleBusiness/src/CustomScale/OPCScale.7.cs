@@ -112,6 +112,7 @@ namespace CustomScale.Business.CustomScale
 
                 // The write runs on a pool task, so the caller returns before the controller is
                 // written. The result only arrives through the completion callbacks.
+                isBarcodeCodeScanning = false;  //设置状态开始错呀
                 var task = new Task(() =>
                 {
                     try
@@ -161,7 +162,6 @@ namespace CustomScale.Business.CustomScale
                             // Starting a scan uses the base ID itself. It returns early but makes
                             // the same write as the shared path below.
                             intTransactionID = DeviceServiceBarcodeCodeScanning.TransactionID;
-                            isBarcodeCodeScanning = false;  //设置状态开始错呀
                             OPCGroupBarcodeCodeScanning.AsyncWrite(ItemValues, intTransactionID);
                             return;
 
@@ -170,12 +170,13 @@ namespace CustomScale.Business.CustomScale
                         {
                             intTransactionID = DeviceServiceBarcodeCodeScanning.TransactionID + 3;
                         }
-                        isBarcodeCodeScanning = false;  //设置状态开始错呀
                         OPCGroupBarcodeCodeScanning.AsyncWrite(ItemValues, intTransactionID);
                     }
                     catch (Exception ex)
                     {
-
+                        // A write that fails to start gets no completion, so the flag is set back
+                        // here.
+                        isBarcodeCodeScanning = true;
                         global::Common.Log.GetIns().WriteErrorLog(ex, global::Common.Log.LogType.Error);
                     }
                 });
@@ -257,10 +258,11 @@ namespace CustomScale.Business.CustomScale
                         //写入失败复位
                         if (TransactionID == (DeviceServiceBarcodeCodeScanning.TransactionID + 1))
                         {
-                            // A failed reset is retried with the same content. The retry builds a
-                            // new transaction ID, so the write repeats until the controller
+                            // A failed reset is retried with the same content, so it takes the
+                            // same transaction ID, and the write repeats until the controller
                             // accepts it.
                             Dictionary<string, int> dicValue = new Dictionary<string, int>();
+                            dicValue.Add("BarcodeScanningOK", 1);
                             dicValue.Add("BucketNo", 0);
                             WirteBarcodeCodeScanning(dicValue);
                         }
