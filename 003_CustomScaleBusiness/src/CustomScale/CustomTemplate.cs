@@ -91,7 +91,9 @@ namespace CustomScale
                     }
                     if (printBarcode.printCodes != null)
                     {
-                        printBarcode.printCodes.ForEach((c) => c.Content = c.Content);
+                        // Each barcode carries the batch barcode (work order and batch, as in
+                        // WO20261201-002), the one the recheck records keep.
+                        printBarcode.printCodes.ForEach((c) => c.Content = workOrderCompletionBarcodeModel.WorkOrderNo + "-" + workOrderCompletionBarcodeModel.Batch.ToString("000"));
                     }
                     // The product label is printed before any error label. The error label is only
                     // printed when at least one record has a non-zero IsError.
