@@ -45,9 +45,9 @@ namespace CustomScale.Business.Common.SystemManage.SystemClass
                 s.IgnoreComments = true;
                 // The file name is fixed and joined to the application base directory with a
                 // backslash. A missing or malformed file throws here; the catch below logs it and
-                // both device lists stay empty.
-                XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "\\DeviceSettingsTest.xml", s);
-                loadingDoc.Load(reader);
+                // both device lists stay empty. The reader closes the file once it is read.
+                using (XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "\\DeviceSettingsTest.xml", s))
+                    loadingDoc.Load(reader);
                 XmlElement root = loadingDoc.DocumentElement;
                 // GetElementsByTagName searches all descendants, so DeviceService and OPCServer
                 // elements are collected at any nesting depth, not only as direct children of the
@@ -122,9 +122,8 @@ namespace CustomScale.Business.Common.SystemManage.SystemClass
                 //opcServer
                 foreach (XmlNode opcServerNode in opcServerNodes)
                 {
-                    // Every OPC server attribute is optional. Boolean and number attributes are
-                    // parsed with the current culture, so a deadband such as "0.5" depends on the
-                    // machine's decimal separator.
+                    // Every OPC server attribute is optional. A deadband such as "0.5" is read
+                    // with a dot, whatever the machine's decimal separator.
                     Server opcServer = new Server();
                     opcServer.listGroups = new List<OPCDeviceService.Device.Group>();
                     opcServer.listChannels = new List<Channel>();
@@ -136,7 +135,7 @@ namespace CustomScale.Business.Common.SystemManage.SystemClass
                     if (opcServerNode.Attributes["DefaultGroupIsActive"] != null)
                         opcServer.DefaultGroupIsActive = Convert.ToBoolean(opcServerNode.Attributes["DefaultGroupIsActive"].Value);
                     if (opcServerNode.Attributes["DefaultGroupDeadband"] != null)
-                        opcServer.DefaultGroupDeadband = float.Parse(opcServerNode.Attributes["DefaultGroupDeadband"].Value);
+                        opcServer.DefaultGroupDeadband = float.Parse(opcServerNode.Attributes["DefaultGroupDeadband"].Value, System.Globalization.CultureInfo.InvariantCulture);
                     if (opcServerNode.Attributes["DefaultGroupUpdateRate"] != null)
                         opcServer.DefaultGroupUpdateRate = int.Parse(opcServerNode.Attributes["DefaultGroupUpdateRate"].Value);
                     if (opcServerNode.Attributes["Name"] != null)
