@@ -47,7 +47,9 @@ namespace CustomScale.Business.CustomScale
 
         private B_MenuForms bMenuForms = new B_MenuForms();
 
-        ArrayList arrLog = new ArrayList();
+        // One log list per thread, since callbacks, workers and tasks log at the same time.
+        [ThreadStatic]
+        static ArrayList arrLog;
 
         public BarcodeScanning(string portName)
         {

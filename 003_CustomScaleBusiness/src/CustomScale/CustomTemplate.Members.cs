@@ -66,7 +66,9 @@ namespace CustomScale
 
         private ManualMode winManualMode;
 
-        ArrayList arrLog = new ArrayList();
+        // One log list per thread, since callbacks, workers and tasks log at the same time.
+        [ThreadStatic]
+        static ArrayList arrLog;
 
         #endregion
 

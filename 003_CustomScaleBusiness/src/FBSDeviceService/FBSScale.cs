@@ -47,7 +47,9 @@ namespace FBSDeviceService
         /// </summary>
         private List<string> listSetBits = new List<string>();
 
-        ArrayList arrLog = new ArrayList();
+        // One log list per thread, since callbacks, workers and tasks log at the same time.
+        [ThreadStatic]
+        static ArrayList arrLog;
 
         public FBSScale(DeviceService.Device.DeviceService deviceService)
         {
