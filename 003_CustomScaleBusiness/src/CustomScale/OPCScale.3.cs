@@ -519,6 +519,7 @@ namespace CustomScale.Business.CustomScale
                     
                     return;
                 }
+                isPCControlReset = false;
                 Task t = new Task(() =>
                   {
                     try
@@ -539,7 +540,6 @@ namespace CustomScale.Business.CustomScale
                             arrLog.Add("开始复归初始化所有点位");
                             Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.LandaLiaScale,DeviceServiceChannel.Name);
                            
-                            isPCControlReset = false;
                             OPCGroupPCControlReset.AsyncWrite(dItemValues, DeviceServicePCControlReset.TransactionID);
 
                             // This message is logged as soon as the asynchronous write has been
@@ -548,6 +548,12 @@ namespace CustomScale.Business.CustomScale
                             arrLog = new ArrayList();
                             arrLog.Add("复归初始化所有点位结束");
                             Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.LandaLiaScale, DeviceServiceChannel.Name);
+                        }
+                        else
+                        {
+                            // Nothing is written and no completion follows, so the flag is set
+                            // back here.
+                            isPCControlReset = true;
                         }
                     }
                     catch (Exception ex)
