@@ -14,7 +14,7 @@ namespace CustomScale.Business.CustomScale
 
     public partial class OPCScale
     {
-        #region #region 桶号计量
+        #region 桶号计量
 
         /// <summary>
         /// 加载计量系统实体类
@@ -229,7 +229,7 @@ namespace CustomScale.Business.CustomScale
         #endregion
 
 
-        #region #region 计量通读取
+        #region 计量通读取
 
         /// <summary>
         /// 加载计量系统实体类
