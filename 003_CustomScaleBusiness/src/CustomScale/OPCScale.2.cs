@@ -229,11 +229,9 @@ namespace CustomScale.Business.CustomScale
 
                                     if (errors.Length > 0)
                                     {
-                                        int[] results = new int[errors.Length];
-                                        Array.Copy(errors, results, errors.Length);
                                         // Success only when every item's error code is zero, the
                                         // OPC convention for a good write.
-                                        if (results.Where(n => n != 0).Count() == 0)
+                                        if (errors.Where(n => n != 0).Count() == 0)
                                         {
                                             if (value)
                                             {
