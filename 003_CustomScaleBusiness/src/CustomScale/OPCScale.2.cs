@@ -533,7 +533,7 @@ namespace CustomScale.Business.CustomScale
                                 //列表段参数
                                 BaseFormulaModel.BucketNumber = 999;
 
-                                for (int j = 0; j < 35; j++)
+                                for (int j = 0; j < ScaleFormula.SiloCount; j++)
                                 {
                                     this.BatchMaterialSet = new OPCDeviceService.Model.BatchMaterialSet();
                                     this.BatchMaterialSet.MaterialCode = 999;
@@ -558,7 +558,7 @@ namespace CustomScale.Business.CustomScale
                                 // that line up with it by index, or this loop throws. The catch
                                 // below only logs such an exception, and the write stops part way
                                 // through the buckets.
-                                for (int j = 0; j < 35; j++)
+                                for (int j = 0; j < ScaleFormula.SiloCount; j++)
                                 {
                                     // A null ingredient keeps its slot and is written as a 999
                                     // row. Skipping the row would shift every later material into
