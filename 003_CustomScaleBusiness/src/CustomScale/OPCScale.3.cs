@@ -140,7 +140,7 @@ namespace CustomScale.Business.CustomScale
                     // 192 is the OPC DA "good" quality code, so this branch runs only when every
                     // item in the read came back good; one bad item sends the whole read to the
                     // retry below.
-                    if (tmpQualities.Where(b => b != 192).Count() == 0)
+                    if (tmpQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("获取重量成功，更新队列中相对应的桶的计量重量");
@@ -308,7 +308,7 @@ namespace CustomScale.Business.CustomScale
                     int[] tmpQualities = new int[Qualities.Length];
                     Array.Copy(Qualities, tmpQualities, Qualities.Length);
 
-                    if (tmpQualities.Where(b => b != 192).Count() == 0)
+                    if (tmpQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("获取计量通重量成功，更新队列中相对应的桶的计量重量");
