@@ -97,13 +97,13 @@ namespace CustomScale.Business.CustomScale
                 {
                     // Array.Copy into int[] needs the boxed error codes to be Int32. Any other
                     // element type throws, which is caught and logged below.
-                    int[] intValue = new int[Errors.Length];
+                    int[] intErrors = new int[Errors.Length];
 
-                    Array.Copy(Errors, intValue, Errors.Length);
+                    Array.Copy(Errors, intErrors, Errors.Length);
 
                     // Every item returning zero counts as success. A single non-zero code sends
                     // the whole write down the failure path.
-                    if (intValue.Where(b => b != 0).Count() == 0)
+                    if (intErrors.Where(b => b != 0).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("PC手自动切换 成功");
@@ -240,11 +240,11 @@ namespace CustomScale.Business.CustomScale
                 isPCAlarm = true;
                 if (Errors.Length > 0)
                 {
-                    int[] intValue = new int[Errors.Length];
+                    int[] intErrors = new int[Errors.Length];
 
-                    Array.Copy(Errors, intValue, Errors.Length);
+                    Array.Copy(Errors, intErrors, Errors.Length);
 
-                    if (intValue.Where(b => b != 0).Count() == 0)
+                    if (intErrors.Where(b => b != 0).Count() == 0)
                     {
                         // The base transaction ID means true was written and base + 1 false.
                         if (TransactionID == DeviceServicePCAlarm.TransactionID)
