@@ -364,7 +364,7 @@ namespace CustomScale.Business.CustomScale
                                         // value are skipped.
                                         if (arrItemValues.Count() > i)
                                         {
-                                            isPLCStateChange(arrItemValues[i]);
+                                            OnPLCStateChange(arrItemValues[i]);
                                         }
                                         break;
                                     // The communication bit is inverted before it is passed on,
@@ -374,7 +374,7 @@ namespace CustomScale.Business.CustomScale
                                     case (int)PLCState.CommunicationState:// 通讯
                                         if (arrItemValues.Count() > i)
                                         {
-                                            isPLCStateChange(!arrItemValues[i]);
+                                            OnPLCStateChange(!arrItemValues[i]);
                                         }
                                         break;
                                     // Motor drive and door states are read but raise nothing.
@@ -384,7 +384,7 @@ namespace CustomScale.Business.CustomScale
                                     case (int)PLCState.AxisFaultState:// 轴故障状态
                                         if (arrItemValues.Count() > i)
                                         {
-                                            isPLCStateChange(arrItemValues[i]);
+                                            OnPLCStateChange(arrItemValues[i]);
                                         }
                                         break;
                                     case (int)PLCState.DoorState:// 门的状态
@@ -420,7 +420,7 @@ namespace CustomScale.Business.CustomScale
         /// Forwards a state bool to ConnectionComplete when it is set. Exceptions from the handler are logged and
         /// not rethrown, so one failing subscriber does not end the data-change callback.
         /// </summary>
-        private void isPLCStateChange(bool isConnection)
+        private void OnPLCStateChange(bool isConnection)
         {
             try
             {
