@@ -712,9 +712,9 @@ namespace CustomScale.Business.CustomScale
                 {
                     var arrQualities = new int[Qualities.Length];
                     Array.Copy(Qualities, arrQualities, Qualities.Length);
-                    // 192 is the OPC DA "good" quality code. Values are reported only if every
+                    // Quality_Good (192) is the OPC DA "good" quality code. Values are reported only if every
                     // item is good; otherwise the read is silently ignored.
-                    if (arrQualities.Where(b => b != 192).Count() == 0)
+                    if (arrQualities.Where(b => b != (int)OPCDeviceService.OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("获取气锤振动开时间成功");
