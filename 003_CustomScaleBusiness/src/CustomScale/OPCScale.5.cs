@@ -131,7 +131,7 @@ namespace CustomScale.Business.CustomScale
                 {
                     try
                     {
-                        var dic = new Dictionary<int, object>();
+                        var dicWriteValue = new Dictionary<int, object>();
                         foreach (OPCDeviceService.Device.Item item in OPCGroupManualMeasuringSignal.DeviceItem)
                         {
                             OPCDeviceService.Device.Item deviceItem = item;
@@ -141,20 +141,20 @@ namespace CustomScale.Business.CustomScale
                             if ((int)ManualMeasuringSignal == deviceItem.ClientHandle)
                             {
                                 // The boolean is written as the integer 1 or 0.
-                                dic.Add(deviceItem.ServerHandle, value ? 1 : 0);
+                                dicWriteValue.Add(deviceItem.ServerHandle, value ? 1 : 0);
                                 break;
                             }
                         }
                         // If no item matches, or the group is not subscribed, nothing is written
                         // and no completion event follows, so the gate is opened again here.
-                        if (dic.Count > 0 && DeviceServiceManualMeasuringSignal.IsSubscribed)
+                        if (dicWriteValue.Count > 0 && DeviceServiceManualMeasuringSignal.IsSubscribed)
                         {
                             arrLog = new ArrayList();
                             arrLog.Add(string.Format("{0}PC 写入手动配方写入成功信号 {1} 开始", ManualMeasuringSignal,value ? "True" : "False"));
                             Log.GetIns().WriteReadmeLog(arrLog,Log.LogType._50灌装机状态, DeviceServiceChannel.Name);
                             // A True write uses the group's base transaction ID and a False write
                             // the base ID + 1, so the completion can tell which value was written.
-                            OPCGroupManualMeasuringSignal.AsyncWrite(dic, DeviceServiceManualMeasuringSignal.TransactionID + (value ? 0 : 1));
+                            OPCGroupManualMeasuringSignal.AsyncWrite(dicWriteValue, DeviceServiceManualMeasuringSignal.TransactionID + (value ? 0 : 1));
                         }
                         else
                         {
