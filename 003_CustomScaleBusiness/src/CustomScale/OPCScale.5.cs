@@ -132,9 +132,8 @@ namespace CustomScale.Business.CustomScale
                     try
                     {
                         var dicWriteValue = new Dictionary<int, object>();
-                        foreach (OPCDeviceService.Device.Item item in OPCGroupManualMeasuringSignal.DeviceItem)
+                        foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupManualMeasuringSignal.DeviceItem)
                         {
-                            OPCDeviceService.Device.Item deviceItem = item;
                             // The enum value is matched against the item's client handle, so the
                             // enum values must equal the client handles configured for this group.
                             // Only the first match is used.
@@ -295,15 +294,13 @@ namespace CustomScale.Business.CustomScale
                         // below would log it and nothing would be written.
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupMachineType.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupMachineType.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
                                     // Booleans are written to these groups as the strings "1" and
                                     // "0", unlike the integer 1 and 0 used for manual signals.
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle] == true ? "1" : "0");
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle] == true ? "1" : "0");
                                     break;
                                 }
                             }
@@ -332,13 +329,11 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.BucketType:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupBlankingWay.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupBlankingWay.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle] == true ? "1" : "0");
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle] == true ? "1" : "0");
                                     break;
                                 }
                             }
@@ -364,13 +359,11 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.EmptyMachine:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupEmptyMachine.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupEmptyMachine.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle] == true ? "1" : "0");
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle] == true ? "1" : "0");
                                     break;
                                 }
                             }
@@ -414,16 +407,14 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.VibrationOpen:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupVibrationOpen.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupVibrationOpen.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
                                     // No scaling is applied here. The read handler divides raw
                                     // values by 10^DecimalDigit, so the caller decides which unit
                                     // it hands in.
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle]);
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle]);
                                     break;
                                 }
                             }
@@ -448,13 +439,11 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.VibrationClose:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupVibrationClose.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupVibrationClose.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle]);
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle]);
                                     break;
                                 }
                             }
@@ -479,13 +468,11 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.MeasuringTimeout:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupMeasuringTimeout.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupMeasuringTimeout.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle]);
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle]);
                                     break;
                                 }
                             }
@@ -511,13 +498,11 @@ namespace CustomScale.Business.CustomScale
                     case SystemEnum.SystemSettingTypeEnum.OtherSystemParameter:
                         foreach (int handle in dicValue.Keys)
                         {
-                            int iHandle = handle;
-                            foreach (OPCDeviceService.Device.Item item in OPCGroupOtherSystemParameter.DeviceItem)
+                            foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupOtherSystemParameter.DeviceItem)
                             {
-                                OPCDeviceService.Device.Item deviceItem = item;
-                                if (iHandle == deviceItem.ClientHandle)
+                                if (handle == deviceItem.ClientHandle)
                                 {
-                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[iHandle]);
+                                    dicWriteValue.Add(deviceItem.ServerHandle, dicValue[handle]);
                                     break;
                                 }
                             }
@@ -727,9 +712,8 @@ namespace CustomScale.Business.CustomScale
                         var arrClientHandles = new int[ClientHandles.Length];
                         Array.Copy(ClientHandles, arrClientHandles, ClientHandles.Length);
                         var dicValue = new Dictionary<int, double>();
-                        foreach (OPCDeviceService.Device.Item item in OPCGroupVibrationOpen.DeviceItem)
+                        foreach (OPCDeviceService.Device.Item deviceItem in OPCGroupVibrationOpen.DeviceItem)
                         {
-                            OPCDeviceService.Device.Item deviceItem = item;
                             for (int i = 0; i < arrClientHandles.Length; i++)
                             {
                                 // Results are matched by client handle, not by position, because
