@@ -588,48 +588,48 @@ namespace CustomScale.Business.CustomScale
                     #region 其他系统参数
 
                     case SystemEnum.SystemSettingTypeEnum.OtherSystemParameter:
-                        var arrOtherSystemParameter = new int[OPCGroupOtherSystemParameter.DeviceItem.Count()];
+                        var arrOtherSystemParameterServerHandle = new int[OPCGroupOtherSystemParameter.DeviceItem.Count()];
                         for (int i = 0; i < OPCGroupOtherSystemParameter.DeviceItem.Count(); i++)
                         {
-                            arrOtherSystemParameter[i] = OPCGroupOtherSystemParameter.DeviceItem[i].ServerHandle;
+                            arrOtherSystemParameterServerHandle[i] = OPCGroupOtherSystemParameter.DeviceItem[i].ServerHandle;
                         }
-                        OPCGroupOtherSystemParameter.AsyncRead(arrOtherSystemParameter, DeviceServiceOtherSystemParameter.TransactionID);
+                        OPCGroupOtherSystemParameter.AsyncRead(arrOtherSystemParameterServerHandle, DeviceServiceOtherSystemParameter.TransactionID);
                         break;
 
                     #endregion
                     #region 机台类型
 
                     case SystemEnum.SystemSettingTypeEnum.MachineType:
-                        var arrMachineType = new int[OPCGroupMachineType.DeviceItem.Count()];
+                        var arrMachineTypeServerHandle = new int[OPCGroupMachineType.DeviceItem.Count()];
                         for (int i = 0; i < OPCGroupMachineType.DeviceItem.Count(); i++)
                         {
-                            arrMachineType[i] = OPCGroupMachineType.DeviceItem[i].ServerHandle;
+                            arrMachineTypeServerHandle[i] = OPCGroupMachineType.DeviceItem[i].ServerHandle;
                         }
-                        OPCGroupMachineType.AsyncRead(arrMachineType, DeviceServiceMachineType.TransactionID);
+                        OPCGroupMachineType.AsyncRead(arrMachineTypeServerHandle, DeviceServiceMachineType.TransactionID);
                         break;
 
                     #endregion
                     #region 桶下料方式
 
                     case SystemEnum.SystemSettingTypeEnum.BucketType:
-                        var arrBlankingWay = new int[OPCGroupBlankingWay.DeviceItem.Count()];
+                        var arrBlankingWayServerHandle = new int[OPCGroupBlankingWay.DeviceItem.Count()];
                         for (int i = 0; i < OPCGroupBlankingWay.DeviceItem.Count(); i++)
                         {
-                            arrBlankingWay[i] = OPCGroupBlankingWay.DeviceItem[i].ServerHandle;
+                            arrBlankingWayServerHandle[i] = OPCGroupBlankingWay.DeviceItem[i].ServerHandle;
                         }
-                        OPCGroupBlankingWay.AsyncRead(arrBlankingWay, DeviceServiceBlankingWay.TransactionID);
+                        OPCGroupBlankingWay.AsyncRead(arrBlankingWayServerHandle, DeviceServiceBlankingWay.TransactionID);
                         break;
 
                     #endregion
                     #region 空桶试机
 
                     case SystemEnum.SystemSettingTypeEnum.EmptyMachine:
-                        var arrEmptyMachine = new int[OPCGroupEmptyMachine.DeviceItem.Count()];
+                        var arrEmptyMachineServerHandle = new int[OPCGroupEmptyMachine.DeviceItem.Count()];
                         for (int i = 0; i < OPCGroupEmptyMachine.DeviceItem.Count(); i++)
                         {
-                            arrEmptyMachine[i] = OPCGroupEmptyMachine.DeviceItem[i].ServerHandle;
+                            arrEmptyMachineServerHandle[i] = OPCGroupEmptyMachine.DeviceItem[i].ServerHandle;
                         }
-                        OPCGroupEmptyMachine.AsyncRead(arrEmptyMachine, DeviceServiceEmptyMachine.TransactionID);
+                        OPCGroupEmptyMachine.AsyncRead(arrEmptyMachineServerHandle, DeviceServiceEmptyMachine.TransactionID);
                         break;
 
                     #endregion
