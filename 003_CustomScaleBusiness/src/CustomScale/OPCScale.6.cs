@@ -77,7 +77,7 @@ namespace CustomScale.Business.CustomScale
                     Array.Copy(Qualities, intQualities, Qualities.Length);
                     // All items must carry quality 192, the OPC "good" quality. If even one item
                     // differs, the whole read is dropped and no partial result reaches listeners.
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("获取气锤振动关时间成功");
@@ -229,7 +229,7 @@ namespace CustomScale.Business.CustomScale
                     Array.Copy(Qualities, intQualities, Qualities.Length);
                     // Only a read in which every item has quality 192 is passed on. Any other
                     // quality discards the whole read.
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         arrLog = new ArrayList();
                         arrLog.Add("获取计量超时时间成功");
@@ -365,7 +365,7 @@ namespace CustomScale.Business.CustomScale
                 {
                     int[] intQualities = new int[Qualities.Length];
                     Array.Copy(Qualities, intQualities, Qualities.Length);
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         // This group converts each value through its string form instead of using
                         // Array.Copy. That way any value whose text parses as an integer is
@@ -518,7 +518,7 @@ namespace CustomScale.Business.CustomScale
                     int[] intQualities = new int[Qualities.Length];
                     Array.Copy(Qualities, intQualities, Qualities.Length);
                     // Every item must have quality 192, or the whole read is ignored.
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         // Machine-type items are read as booleans. Array.Copy throws if any value
                         // is not a boxed Boolean, and the read is then only logged.
@@ -648,7 +648,7 @@ namespace CustomScale.Business.CustomScale
                     int[] intQualities = new int[Qualities.Length];
                     Array.Copy(Qualities, intQualities, Qualities.Length);
                     // Every item must have quality 192, or the whole read is ignored.
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         // Discharge-mode values must be boxed Boolean, or Array.Copy throws and
                         // nothing is reported.
@@ -777,7 +777,7 @@ namespace CustomScale.Business.CustomScale
                     Array.Copy(Qualities, intQualities, Qualities.Length);
                     // Every empty-position signal must have quality 192, or the whole read is
                     // ignored.
-                    if (intQualities.Where(b => b != 192).Count() == 0)
+                    if (intQualities.Where(b => b != (int)OPCDATASOURCE.Quality_Good).Count() == 0)
                     {
                         // The signals must be boxed Boolean, or Array.Copy throws and the read is
                         // only logged.
