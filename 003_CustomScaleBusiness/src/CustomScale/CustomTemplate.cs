@@ -47,42 +47,39 @@ namespace CustomScale
                     {
                         foreach (PrintBarcode.PrintWord printWord in printBarcode.printWords)
                         {
-                            String stretimg = printWord.Text;
+                            String resourceKey = printWord.Text;
                             // Text is tried as a resource key first so labels follow the current
                             // language. If no resource is found, the raw Text is printed as the
                             // prefix.
-                            string txelar = System.Windows.Application.Current.TryFindResource(stretimg) == null ? stretimg : System.Windows.Application.Current.TryFindResource(stretimg).ToString();
-                            string v = txelar;
+                            string prefix = System.Windows.Application.Current.TryFindResource(resourceKey) == null ? resourceKey : System.Windows.Application.Current.TryFindResource(resourceKey).ToString();
                             switch (printWord.Key)
                             {
                                 case "WorkCommand":
-                                    printWord.Content = v + workOrderCompletionBarcodeModel.WorkOrderNo;
+                                    printWord.Content = prefix + workOrderCompletionBarcodeModel.WorkOrderNo;
                                     break;
                                 case "Batch":
-                                    printWord.Content = v + workOrderCompletionBarcodeModel.Batch;
+                                    printWord.Content = prefix + workOrderCompletionBarcodeModel.Batch;
                                     break;
                                 case "FormulaName":
-                                    printWord.Content = v + workOrderCompletionBarcodeModel.ProductNo;
+                                    printWord.Content = prefix + workOrderCompletionBarcodeModel.ProductNo;
                                     break;
                                 case "MaterialPackageWeight":
-                                    PrintBarcode.PrintWord pWord = printWord;
-                                    string ks = v;
                                     // Sums all record weights and converts them to grams, so
                                     // records of 0.5 and 0.25 print as 750 g. A null list prints 0
                                     // g.
-                                    double x = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0d : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(av => (double)av.WeighingValue) * 1000d;
-                                    pWord.Content = ks + x + " g";
+                                    double totalGrams = workOrderCompletionBarcodeModel.listWeighingRecordModels == null ? 0d : workOrderCompletionBarcodeModel.listWeighingRecordModels.Sum(av => (double)av.WeighingValue) * 1000d;
+                                    printWord.Content = prefix + totalGrams + " g";
                                     break;
                                 case "MachineName":
-                                    printWord.Content = v + systemSetting.MachineID;
+                                    printWord.Content = prefix + systemSetting.MachineID;
                                     break;
                                 case "WeighingTime":
-                                    printWord.Content = v + DateTime.Now.ToString();
+                                    printWord.Content = prefix + DateTime.Now.ToString();
                                     break;
                                 case "EffectiveTime":
                                     // The effective time is printed as seven days after the moment
                                     // of printing, not after the weighing.
-                                    printWord.Content = v + DateTime.Now.AddDays(7).ToString();
+                                    printWord.Content = prefix + DateTime.Now.AddDays(7).ToString();
                                     break;
                                 default:
                                     break;
@@ -134,14 +131,12 @@ namespace CustomScale
                             {
                                 // Unlike the product label, the Text here is used as-is and is not
                                 // looked up as a resource.
-                                String strKeyError = printWord.Text;
-                                printWord.Content = strKeyError + workOrderCompletionBarcodeModel.WorkOrderNo;
+                                printWord.Content = printWord.Text + workOrderCompletionBarcodeModel.WorkOrderNo;
                             }
                             printWord = printErrorBarcode.printWords.Where(name => name.Key == "Batch").FirstOrDefault();
                             if (printWord != null)
                             {
-                                String strKeyError = printWord.Text;
-                                printWord.Content = strKeyError + workOrderCompletionBarcodeModel.Batch;
+                                printWord.Content = printWord.Text + workOrderCompletionBarcodeModel.Batch;
                             }
                             printWord = printErrorBarcode.printWords.Where(name => name.Key == "RowError").FirstOrDefault();
                             if (printWord != null)
@@ -327,13 +322,13 @@ namespace CustomScale
                     {
                         CurrentWorkOrder.FinishBatch = Batch;
                         CurrentWorkOrder.isComplete = isComplete;
-                        WorkBatch nn = QueueWorkBatchs.LastOrDefault();
-                        if (nn != null)
+                        WorkBatch lastWorkBatch = QueueWorkBatchs.LastOrDefault();
+                        if (lastWorkBatch != null)
                         {
-                            if (nn.WorkOrderNo == strWorkOrderNO)
+                            if (lastWorkBatch.WorkOrderNo == strWorkOrderNO)
                             {
-                                nn.FinishBatch = Batch;
-                                nn.isComplete = isComplete;
+                                lastWorkBatch.FinishBatch = Batch;
+                                lastWorkBatch.isComplete = isComplete;
                             }
                         }
 
