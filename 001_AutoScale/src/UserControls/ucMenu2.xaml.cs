@@ -57,20 +57,19 @@ namespace AutoScale.UserControls
                 System.IO.File.GetLastWriteTime(this.GetType().Assembly.Location).ToString("yyyyMMdd"));
 
 
-            string[] str = null;
             // Sets the user label and item visibility once now, then registers the same routine as
             // the auth-check and auth-init callbacks so later changes refresh them.
-            _deleg1(str);
-            bll_Interface.SetFormAuthCheckDelegentEvent(_deleg1);
-            bll_Interface.SetFormAuthInitDelegentEvent(_deleg1);
+            RefreshLoginUserAndMenus(null);
+            bll_Interface.SetFormAuthCheckDelegentEvent(RefreshLoginUserAndMenus);
+            bll_Interface.SetFormAuthInitDelegentEvent(RefreshLoginUserAndMenus);
 
             // 呆瓜防呆
             System.Windows.Controls.MenuItem aMenuItem = bll_Interface.GetMenu("M007"); // 料號條碼
             if (aMenuItem != null)
             {
                 // M007 and M041 toggle in opposite directions. M007 is visible only when
-                // FoolProofing is on, and M041 only when it is off. _deleg1 repeats this, so both
-                // places must change together.
+                // FoolProofing is on, and M041 only when it is off. RefreshLoginUserAndMenus
+                // repeats this, so both places must change together.
                 aMenuItem.Visibility = !Common.Mtd.FoolProofing ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             }
             // 呆瓜防呆
@@ -86,11 +85,11 @@ namespace AutoScale.UserControls
         /// not read, so null is fine. This runs after a language switch and is also handed to the
         /// authority checks so it runs again after login or logout.
         /// </summary>
-        private void _deleg1(string[] p)
+        private void RefreshLoginUserAndMenus(string[] p)
         {
             // If the LoginUser resource cannot be found, a fixed default caption is used. An empty
             // nickname shows the caption alone, with nothing appended.
-            string userString = Application.Current.TryFindResource("LoginUser") != null ? Application.Current.TryFindResource("LoginUser").ToString().ToString() : "当前用户";
+            string userString = Application.Current.TryFindResource("LoginUser") != null ? Application.Current.TryFindResource("LoginUser").ToString() : "当前用户";
 
             // 當前用戶：XXXXXXXXXX
             this.LoginUser.Text = UserAuthorityManagementWinform.Common.Mtd.UserNickName == "" ? userString : userString + UserAuthorityManagementWinform.Common.Mtd.UserNickName;
@@ -157,10 +156,9 @@ namespace AutoScale.UserControls
             // Listeners are told first, then the menu captions and the user label are re-applied
             // from the resources just merged.
             if (ChangeLang != null) ChangeLang("");
-            UserAuthorityManagementWinform.BLL.B_Interface x = new UserAuthorityManagementWinform.BLL.B_Interface();
-            x.MenuSetLanguage(ref this.mRoot);
-            string[] str = null;
-            _deleg1(str);
+            UserAuthorityManagementWinform.BLL.B_Interface bll_Interface = new UserAuthorityManagementWinform.BLL.B_Interface();
+            bll_Interface.MenuSetLanguage(ref this.mRoot);
+            RefreshLoginUserAndMenus(null);
         }
 
         /// <summary>
@@ -190,10 +188,10 @@ namespace AutoScale.UserControls
                     case "M001":
                         break;
                     case "M003": // 組成料桶
-                        frm_MaterialAndBucket x = new frm_MaterialAndBucket();
-                        x.doDelegCommon += (string[] p) =>
+                        frm_MaterialAndBucket aFrm003 = new frm_MaterialAndBucket();
+                        aFrm003.doDelegCommon += (string[] p) =>
                         { if(AfterMenuClick!=null) this.AfterMenuClick("MaterialAndBucket");};
-                        x.ShowDialog();
+                        aFrm003.ShowDialog();
                         break;
                     case "M004": // 配方管理
                         frm_Formula aFrm004 = new frm_Formula();
@@ -267,8 +265,8 @@ namespace AutoScale.UserControls
                         break;
 
                     case "M022": // 修改密碼
-                        UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword aFrm4 = new UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword();
-                        aFrm4.ShowDialog();
+                        UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword aFrm022 = new UserAuthorityManagementWinform.FormsStyle2.frm_UserChangePassword();
+                        aFrm022.ShowDialog();
                         break;
 
                     case "M023":
