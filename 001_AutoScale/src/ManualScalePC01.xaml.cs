@@ -408,8 +408,8 @@ namespace AutoScale
 
                 // 註冊權限調用的事件
                 // 此兩行特別说明：當權限後傳回來時運行此事件
-                bu.SetFormAuthCheckDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(deleg1));
-                bu.SetFormAuthInitDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(deleg1));
+                bu.SetFormAuthCheckDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(ReadM037Authority));
+                bu.SetFormAuthInitDelegentEvent(new UserAuthorityManagementWinform.DAL.D_Api.DelegEvent(ReadM037Authority));
                 Menu1.MenuLoad();
 
                 
@@ -490,7 +490,7 @@ namespace AutoScale
         /// 當使用者Login成功後，會自動帶入此function
         /// </summary>
         /// <param name="p"></param>
-        private void deleg1(string[] p)
+        private void ReadM037Authority(string[] p)
         {
             try
             {
