@@ -91,8 +91,8 @@ namespace AutoScale
             {
                 decimal defUpperlimit = 0;
                 decimal defLowerlimit = 0;
-                decimal defStableTimes1 = 0;
-                decimal defStableTimes2 = 0;
+                decimal defZeroStableTimes = 0;
+                decimal defWeightStableTimes = 0;
 
                 // Resource text is a format string with one placeholder that receives the field
                 // label, e.g. "Zero upper limit".
@@ -118,7 +118,7 @@ namespace AutoScale
 
                 // Counts are parsed as decimal, so "2.5" passes and is stored as is; no range or
                 // ordering check is made between the limits.
-                if (string.IsNullOrWhiteSpace(tbZeroStableTimes.Text) || !decimal.TryParse(tbZeroStableTimes.Text, out defStableTimes1))
+                if (string.IsNullOrWhiteSpace(tbZeroStableTimes.Text) || !decimal.TryParse(tbZeroStableTimes.Text, out defZeroStableTimes))
                 {
                     ErrMsg = string.Format(ErrMsg, lbZeroStableTimes.Text.Replace(":", "").Replace("：", ""));
                     MessageBox.Show(ErrMsg);
@@ -126,7 +126,7 @@ namespace AutoScale
                     return false;
                 }
 
-                if (string.IsNullOrWhiteSpace(tbWeightStableTimes.Text) || !decimal.TryParse(tbWeightStableTimes.Text, out defStableTimes2))
+                if (string.IsNullOrWhiteSpace(tbWeightStableTimes.Text) || !decimal.TryParse(tbWeightStableTimes.Text, out defWeightStableTimes))
                 {
                     ErrMsg = string.Format(ErrMsg, lbWeightStableTimes.Text.Replace(":", "").Replace("：", ""));
                     MessageBox.Show(ErrMsg);
@@ -141,8 +141,8 @@ namespace AutoScale
                 // "0,5".
                 para.Add("ZeroUpperlimit", defUpperlimit.ToString()); //零位置偏移的上限值(KG数)
                 para.Add("ZeroLowerlimit", defLowerlimit.ToString());//零位置偏移的下限值(KG数)
-                para.Add("ZeroStableTimes", defStableTimes1.ToString());//零位稳定判断的次数
-                para.Add("WeightStableTimes", defStableTimes2.ToString());//负荷稳定判断的的次数
+                para.Add("ZeroStableTimes", defZeroStableTimes.ToString());//零位稳定判断的次数
+                para.Add("WeightStableTimes", defWeightStableTimes.ToString());//负荷稳定判断的的次数
 
                 Common.XMLHelper.SaveXMLNodesValue("ManualScaleParam", para);
 
