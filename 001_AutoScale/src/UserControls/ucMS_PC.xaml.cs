@@ -71,11 +71,7 @@ namespace AutoScale.UserControls
         public static readonly DependencyProperty OverproofUpLableProperty = DependencyProperty.Register("OverproofUpLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("重量上限(kg)"));
         public static readonly DependencyProperty OverproofDownLableProperty = DependencyProperty.Register("OverproofDownLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("重量下限(kg)"));
         public static readonly DependencyProperty BatchBarcodeLableProperty = DependencyProperty.Register("BatchBarcodeLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("批次条码"));
-        /// <summary>
-        /// The field name has Lable twice, but the registered name is BatchWeightLable, which is
-        /// what the binding in the constructor uses.
-        /// </summary>
-        public static readonly DependencyProperty BatchWeightLableLableProperty = DependencyProperty.Register("BatchWeightLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("批次重量(kg)"));
+        public static readonly DependencyProperty BatchWeightLableProperty = DependencyProperty.Register("BatchWeightLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("批次重量(kg)"));
         public static readonly DependencyProperty RealWeightLableProperty = DependencyProperty.Register("RealWeightLable", typeof(string), typeof(ucMS_PC), new PropertyMetadata("即时重量(kg)"));
         /// <summary>
         /// The registered name is btnWeighingOkLable, not the field name, and the constructor
@@ -123,8 +119,8 @@ namespace AutoScale.UserControls
         }
         public string BatchWeightLable
         {
-            get { return (string)GetValue(BatchWeightLableLableProperty); }
-            set { SetValue(BatchWeightLableLableProperty, value); }
+            get { return (string)GetValue(BatchWeightLableProperty); }
+            set { SetValue(BatchWeightLableProperty, value); }
         }
         public string RealWeightLable
         {
@@ -154,11 +150,7 @@ namespace AutoScale.UserControls
         /// them.
         /// </summary>
         public static readonly DependencyProperty MaterialNameProperty = DependencyProperty.Register("MaterialName", typeof(string), typeof(ucMS_PC));
-        /// <summary>
-        /// Registered as SetWeight although the field is named SetValueProperty; the binding uses
-        /// the registered name.
-        /// </summary>
-        public static readonly DependencyProperty SetValueProperty = DependencyProperty.Register("SetWeight", typeof(decimal), typeof(ucMS_PC));
+        public static readonly DependencyProperty SetWeightProperty = DependencyProperty.Register("SetWeight", typeof(decimal), typeof(ucMS_PC));
         /// <summary>
         /// Without PropertyMetadata the decimal properties default to 0, so an unset weight or
         /// tolerance shows as 0 rather than blank.
@@ -181,8 +173,8 @@ namespace AutoScale.UserControls
 
         public decimal SetWeight
         {
-            get { return (decimal)GetValue(SetValueProperty); }
-            set { SetValue(SetValueProperty, value); }
+            get { return (decimal)GetValue(SetWeightProperty); }
+            set { SetValue(SetWeightProperty, value); }
         }
 
         public decimal Tolerance
