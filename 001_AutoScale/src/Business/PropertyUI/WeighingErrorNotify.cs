@@ -11,29 +11,29 @@ namespace AutoScale.Business.PropertyUI
             add
             {
                 // Ensure atomicity when updating the event handler
-                PropertyChangedEventHandler a = this._PropertyChanged, b;
+                PropertyChangedEventHandler current = this._PropertyChanged, expected;
                 do
                 {
-                    b = a;
-                    PropertyChangedEventHandler c = (PropertyChangedEventHandler)Delegate.Combine(b, value);
+                    expected = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(expected, value);
                     // Publishes the combined list only if no other thread replaced the field since
                     // it was read; otherwise the loop retries with the newer list, so no
                     // concurrent subscription is lost.
-                    a = System.Threading.Interlocked.CompareExchange(ref this._PropertyChanged, c, b);
-                } while (a != b);
+                    current = System.Threading.Interlocked.CompareExchange(ref this._PropertyChanged, updated, expected);
+                } while (current != expected);
             }
             remove
             {
                 // Ensure atomicity when updating the event handler
-                PropertyChangedEventHandler a = this._PropertyChanged, b;
+                PropertyChangedEventHandler current = this._PropertyChanged, expected;
                 do
                 {
-                    b = a;
+                    expected = current;
                     // Removing a handler that was never added returns the same list, so the swap
                     // succeeds and nothing changes.
-                    PropertyChangedEventHandler c = (PropertyChangedEventHandler)Delegate.Remove(b, value);
-                    a = System.Threading.Interlocked.CompareExchange(ref this._PropertyChanged, c, b);
-                } while (a != b);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this._PropertyChanged, updated, expected);
+                } while (current != expected);
             }
         }
 
