@@ -32,8 +32,8 @@ namespace AutoScale.Forms
                 // never bound against a failed connection.
                 if (global::AutoScale.Business.Common.SystemClass.RealTimeValue.MachineAlarm.DataBaseError)
                 {
-                    DataRow[] drlanguageMessage2 = dtLang.Select("ControlName='A0092'");
-                    string DataBaseError = (drlanguageMessage2.Length > 0) ? drlanguageMessage2[0]["ControlText"].ToString() : "数据库连接异常";
+                    DataRow[] drlanguageMessage = dtLang.Select("ControlName='A0092'");
+                    string DataBaseError = (drlanguageMessage.Length > 0) ? drlanguageMessage[0]["ControlText"].ToString() : "数据库连接异常";
                     MessageBox.Show(DataBaseError);
                     Close();
                     return;
@@ -62,8 +62,8 @@ namespace AutoScale.Forms
                         // value blocks the whole save and nothing is written.
                         if (dgvr.Cells["Tolerance"].Value == null || !new Common.Mtd().isFloat(dgvr.Cells["Tolerance"].Value.ToString()))
                         {
-                            DataRow[] drlanguageMessage0 = dtLang.Select("ControlName='W0050'");
-                            string ToleranceFormatError = (drlanguageMessage0.Length > 0) ? drlanguageMessage0[0]["ControlText"].ToString() : "请输入正确格式的超差值";
+                            DataRow[] drlanguageMessage = dtLang.Select("ControlName='W0050'");
+                            string ToleranceFormatError = (drlanguageMessage.Length > 0) ? drlanguageMessage[0]["ControlText"].ToString() : "请输入正确格式的超差值";
                             MessageBox.Show(ToleranceFormatError);
                             return;
                         }
@@ -71,11 +71,11 @@ namespace AutoScale.Forms
                 }
                 List<FormulaRecheckModel> lstObjs = new List<FormulaRecheckModel>();
                 FormulaRecheckModel dr = new FormulaRecheckModel();
-                // Despite its name, this view lists only rows whose state is Modified, so only
-                // edited tolerances are sent; rows added or deleted in the table are not included.
-                DataView deletedRows = new DataView(dtFormulaRecheckParams);
-                deletedRows.RowStateFilter = DataViewRowState.ModifiedCurrent;
-                foreach (DataRowView row in deletedRows)
+                // This view lists only rows whose state is Modified, so only edited tolerances
+                // are sent; rows added or deleted in the table are not included.
+                DataView modifiedRows = new DataView(dtFormulaRecheckParams);
+                modifiedRows.RowStateFilter = DataViewRowState.ModifiedCurrent;
+                foreach (DataRowView row in modifiedRows)
                 {
                     dr = new FormulaRecheckModel();
                     dr.id = Convert.ToInt32(row["id"].ToString());
@@ -125,8 +125,8 @@ namespace AutoScale.Forms
                 // MultiSelect is off, so index 0 is the only selected row.
                 if (dgvFormulaRecheckParam.SelectedRows.Count <= 0) return;
                 string formulaCode = dgvFormulaRecheckParam.SelectedRows[0].Cells["FormulaCode"].Value.ToString();
-                DataRow[] drlanguageMessage4 = dtLang.Select("ControlName='W0044'");
-                string SureToDelFormula = (drlanguageMessage4.Length > 0) ? drlanguageMessage4[0]["ControlText"].ToString() : "确定删除配方:";
+                DataRow[] drlanguageMessage = dtLang.Select("ControlName='W0044'");
+                string SureToDelFormula = (drlanguageMessage.Length > 0) ? drlanguageMessage[0]["ControlText"].ToString() : "确定删除配方:";
                 // Answering No returns early; any other result continues to the delete.
                 if (MessageBox.Show(SureToDelFormula + formulaCode + "?", "Message", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return;
                 FormulaRecheckModel dr = new FormulaRecheckModel();
