@@ -76,8 +76,8 @@ namespace AutoScale.Forms
                     return;
                 }
 
-                bool f = bFormulaRecheck.AddFormulaRecheckParams(model);
-                if (f)
+                bool added = bFormulaRecheck.AddFormulaRecheckParams(model);
+                if (added)
                 {
                     // Nothing is raised if the insert returns false.
                     if (FormulaSelectEvent != null)
@@ -106,7 +106,7 @@ namespace AutoScale.Forms
 
         private void txtFormula_TextChanged(object sender, EventArgs e)
         {
-            string searchStr = txtFormula.Text.Trim().ToString();
+            string searchStr = txtFormula.Text.Trim();
             if (string.IsNullOrEmpty(searchStr))
             {
                 // An empty search restores the full, unfiltered table.
