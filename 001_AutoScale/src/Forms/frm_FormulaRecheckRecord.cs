@@ -1,6 +1,7 @@
 using AutoScale.BLL;
 using AutoScale.BLL.Forms;
 using AutoScale.Forms.frmTemplates;
+using AutoScale.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -163,7 +164,7 @@ namespace AutoScale.Forms
                 cbDateRange.ValueMember = "WordCode";
                 // Assigned after DisplayMember and ValueMember so that SelectedValue already
                 // yields WordCode when SelectedIndexChanged fires.
-                cbDateRange.DataSource = bWordBank.GetWords("DateRange", 3);
+                cbDateRange.DataSource = bWordBank.GetWords("DateRange", (int)WordBankOrderBy.WordCode);
             }
             catch (Exception ex)
             {
