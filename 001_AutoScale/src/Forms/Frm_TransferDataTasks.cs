@@ -45,10 +45,10 @@ namespace AutoScale.Forms
                 // throw.
                 if (cbDateRange.SelectedValue == null) { return; }
                 // This parse assumes every WordCode in the "DateRange" word list is an integer.
-                int i = int.Parse(cbDateRange.SelectedValue.ToString());
+                int day = int.Parse(cbDateRange.SelectedValue.ToString());
                 // The chosen code is a day count ending today. For 7 the range runs from midnight
                 // six days ago to 23:59:59 today, and 1 means today only.
-                this.dtpFrom.Value = DateTime.Now.AddDays(-(i - 1)).Date;
+                this.dtpFrom.Value = DateTime.Now.AddDays(-(day - 1)).Date;
                 this.dtpTo.Value = DateTime.Now.AddDays(1).Date.AddSeconds(-1);
             }
             catch (Exception ex)
@@ -199,12 +199,12 @@ namespace AutoScale.Forms
         {
             try
             {
-                B_WordBank bm = new B_WordBank();
+                B_WordBank bWordBank = new B_WordBank();
                 // DisplayMember and ValueMember are set before DataSource so that SelectedValue
                 // yields WordCode as soon as binding raises SelectedIndexChanged.
                 this.cbDateRange.DisplayMember = "WordName";
                 this.cbDateRange.ValueMember = "WordCode";
-                DataTable dt = bm.GetWords("DateRange", (Int32)WordBankOrderBy.WordCode);
+                DataTable dt = bWordBank.GetWords("DateRange", (Int32)WordBankOrderBy.WordCode);
                 this.cbDateRange.DataSource = dt;
             }
             catch (Exception ex)
