@@ -64,8 +64,8 @@ namespace AutoScale.BLL.Forms
         /// </summary>
         public int AddBatchWeighing(string WorkOrderNo, Dictionary<int, double> weights)
         {
-            MySqlParameter no = new MySqlParameter("@WorkOrderNo", WorkOrderNo);
-            int batch = Convert.ToInt32(DbHelper.Scalar("SELECT FinishBatch + 1 FROM WorkOrder WHERE WorkOrderNo = @WorkOrderNo", no));
+            int batch = Convert.ToInt32(DbHelper.Scalar("SELECT FinishBatch + 1 FROM WorkOrder WHERE WorkOrderNo = @WorkOrderNo",
+                new MySqlParameter("@WorkOrderNo", WorkOrderNo)));
             int printError = 1;
             foreach (DataRow row in GetWorkOrderFormula(WorkOrderNo).Rows)
             {
