@@ -1,4 +1,4 @@
--- AutoScale database: schema and the plainest seed rows the program's jobs need.
+-- AutoScale database: schema and the plainest seed rows the program needs.
 -- Loaded by db-setup.sh (.ci/run); tests reload it to start from the seed rows.
 -- Each section belongs to the part of the program that reads it.
 
