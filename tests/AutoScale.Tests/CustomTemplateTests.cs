@@ -20,7 +20,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// Job 14: what the scale control (CustomTemplate, WPF) calls: the work order batches and their labels
+    /// What the scale control (CustomTemplate, WPF) calls: the work order batches and their labels
     /// in the database, the label printer, the fieldbus link and the barcode scanner, on their stand-ins.
     /// </summary>
     [Collection("Database")]

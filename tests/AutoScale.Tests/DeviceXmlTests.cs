@@ -7,7 +7,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// Job 12: LoadDeviceXml reads DeviceSettingsTest.xml beside the program and the word codes from the database.
+    /// LoadDeviceXml reads DeviceSettingsTest.xml beside the program and the word codes from the database.
     /// </summary>
     [Collection("Database")]
     public class DeviceXmlTests

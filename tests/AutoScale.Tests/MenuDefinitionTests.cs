@@ -14,7 +14,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// The menu ucMenu2 generates from the sign-in stand-in (jobs 7 and 10), read without WPF: what
+    /// The menu ucMenu2 generates from the sign-in stand-in, read without WPF: what
     /// each code's click opens, and the resource dictionaries of the languages it switches to.
     /// </summary>
     public class MenuDefinitionTests

@@ -17,7 +17,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// Job 13: the OPC scale as the program builds it (configuration from LoadDeviceXml, the OPC server
+    /// The OPC scale as the program builds it (configuration from LoadDeviceXml, the OPC server
     /// link, OPCScale on the first channel), with the test playing the PLC on the OPC stand-in.
     /// </summary>
     [Collection("Database")]

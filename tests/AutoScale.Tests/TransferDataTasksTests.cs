@@ -13,7 +13,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// Job 4: the MES upload queue (frm_TransferDataTasks), re-sending through the MES stand-in.
+    /// The MES upload queue (frm_TransferDataTasks), re-sending through the MES stand-in.
     /// </summary>
     [Collection("Database")]
     public class TransferDataTasksTests : IDisposable

@@ -6,7 +6,7 @@ using Xunit;
 namespace AutoScale.Tests
 {
     /// <summary>
-    /// Job 5: the formula lines of a work order (frm_WorkOrderFormula).
+    /// The formula lines of a work order (frm_WorkOrderFormula).
     /// </summary>
     [Collection("Database")]
     public class WorkOrderFormulaTests
