@@ -56,11 +56,11 @@ namespace OpcScaleExample
             OPCDeviceService.Server server = new OPCDeviceService.Server(setting);
             OPCScale scale = new OPCScale(server, channel);
             scale.MaxWeighingBatch = 4;
-            scale.listFormulas = Enumerable.Range(1, 35).Select(j => new OPCDeviceService.Model.BatchMaterialSet { MaterialCode = 100 + j, SiloCode = j, IntType = 1 }).ToList();
+            scale.listFormulas = Enumerable.Range(1, ScaleFormula.SiloCount).Select(j => new OPCDeviceService.Model.BatchMaterialSet { MaterialCode = 100 + j, SiloCode = j, IntType = 1 }).ToList();
             List<FormulaDetailModel> buckets = new List<FormulaDetailModel>();
             for (int b = 1; b <= 2; b++)
             {
-                List<IngredientModel> ingredients = new List<IngredientModel>(new IngredientModel[35]);
+                List<IngredientModel> ingredients = new List<IngredientModel>(new IngredientModel[ScaleFormula.SiloCount]);
                 ingredients[0] = new IngredientModel { IngredientLabel = b, IngredientRequiredvalue = 12.5f * b };
                 ingredients[2] = new IngredientModel { IngredientLabel = b, IngredientRequiredvalue = 3.2f * b };
                 buckets.Add(new FormulaDetailModel { FormulaNo = "F001", IngredientList = ingredients });
