@@ -121,7 +121,7 @@ namespace CustomScale.Business.CustomScale
         /// <summary>
         /// 桶号计量实时重量读取回调函数
         /// </summary>
-        /// <param name="TransactionID">合法的DeviceCodedWs,号码,用来跟踪应用程序的回调请求</param>
+        /// <param name="TransactionID">合法的事务ID号码,用来跟踪应用程序的回调请求</param>
         /// <param name="NumItems">ClientHandles,Values,Qualities,Timestamps数组的元素数</param>
         /// <param name="ClientHandles"></param>
         /// <param name="Errors">包含用来说明OPC服务器在正在执行的请求时遇到的错误的错误码</param>
@@ -293,7 +293,7 @@ namespace CustomScale.Business.CustomScale
         /// <summary>
         /// 桶号计量实时重量读取回调函数
         /// </summary>
-        /// <param name="TransactionID">合法的DeviceCodedWs,号码,用来跟踪应用程序的回调请求</param>
+        /// <param name="TransactionID">合法的事务ID号码,用来跟踪应用程序的回调请求</param>
         /// <param name="NumItems">ClientHandles,Values,Qualities,Timestamps数组的元素数</param>
         /// <param name="ClientHandles"></param>
         /// <param name="Errors">包含用来说明OPC服务器在正在执行的请求时遇到的错误的错误码</param>
@@ -575,7 +575,7 @@ namespace CustomScale.Business.CustomScale
         /// <summary>
         /// 复归初始化所有点位写入回调函数
         /// </summary>
-        /// <param name="TransactionID">合法的DeviceCodedWs,号码,用来跟踪应用程序的回调请求</param>
+        /// <param name="TransactionID">合法的事务ID号码,用来跟踪应用程序的回调请求</param>
         /// <param name="NumItems">ClientHandles,Errors数组的元素数</param>
         /// <param name="ClientHandles"></param>
         /// <param name="Errors">包含用来说明OPC服务器在正在执行的请求时遇到的错误的错误码</param>
@@ -766,7 +766,7 @@ namespace CustomScale.Business.CustomScale
         /// <summary>
         /// 暂停值写入回调函数
         /// </summary>
-        /// <param name="TransactionID">合法的DeviceCodedWs,号码,用来跟踪应用程序的回调请求</param>
+        /// <param name="TransactionID">合法的事务ID号码,用来跟踪应用程序的回调请求</param>
         /// <param name="NumItems">ClientHandles,Errors数组的元素数</param>
         /// <param name="ClientHandles"></param>
         /// <param name="Errors">包含用来说明OPC服务器在正在执行的请求时遇到的错误的错误码</param>
