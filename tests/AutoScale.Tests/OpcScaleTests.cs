@@ -296,7 +296,7 @@ namespace AutoScale.Tests
         private void StartFormulaDownload(int label, float demand)
         {
             scale.MaxWeighingBatch = 3;
-            scale.listFormulas = Enumerable.Range(1, 35).Select(j => new OPCDeviceService.Model.BatchMaterialSet { MaterialCode = 100 + j, SiloCode = j }).ToList();
+            scale.listFormulas = Enumerable.Range(1, ScaleFormula.SiloCount).Select(j => new OPCDeviceService.Model.BatchMaterialSet { MaterialCode = 100 + j, SiloCode = j }).ToList();
             scale.SaveParameterComplete += n => scale.FormulaWrite(new List<FormulaDetailModel> { Bucket(label, demand) }, 0);
             scale.FormulaReceiveONComplete += () => { events.Enqueue("FormulaReceiveON"); scale.GetFormulaPLCRepuest(); };
             scale.FormulaRequestComplete += () => { events.Enqueue("FormulaRequest"); scale.FormulaPCHandShake(false); };
@@ -304,7 +304,7 @@ namespace AutoScale.Tests
 
         private static FormulaDetailModel Bucket(int label, float demand)
         {
-            var ingredients = new List<IngredientModel>(new IngredientModel[35]);
+            var ingredients = new List<IngredientModel>(new IngredientModel[ScaleFormula.SiloCount]);
             ingredients[0] = new IngredientModel { IngredientLabel = label, IngredientRequiredvalue = demand };
             return new FormulaDetailModel { IngredientList = ingredients };
         }
